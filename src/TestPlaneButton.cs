@@ -1,0 +1,12 @@
+using UnityEngine;
+using System;
+using UnityScript.Lang;
+[Serializable]
+public class TestPlaneButton : MonoBehaviour {
+	public string planeName;
+	public virtual void OnClick (){
+		// Stores the chosen plane in Settings, then loads the mission menu scene.
+		Settings.planeName=planeName;
+		Application.LoadLevel("MenuMission");
+	}
+}
