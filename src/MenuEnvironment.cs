@@ -51,6 +51,10 @@ public partial class MenuEnvironment : MonoBehaviour
 		}
 	}
 	
+	public void enableButtons(bool enable) {
+		foreach (UIButton button in buttonsToDisable) button.isEnabled = enable;
+	}
+	
 	public void OnAlertClose() {
 		enableButtons(true);
 		

@@ -111,6 +111,10 @@ public partial class MenuMain : MonoBehaviour
 		}
 	}
 	
+	public void SetAcceptInput(bool accept) {
+		foreach (UIButton button in buttonsToDisable) button.isEnabled = accept;
+	}
+	
 	public void closeAlert() {
 		restoreFailed.SetActive(false);
 		restoreFinished.SetActive(false);

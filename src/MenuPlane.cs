@@ -152,6 +152,10 @@ public partial class MenuPlane : MonoBehaviour
         title.text = "";
     }
 
+    public void enableButtons (bool enable) {
+        foreach (UIButton button in buttonsToDisable) button.isEnabled = enable;
+    }
+
     public void OnAlertClose () {
         enableButtons(true);
 

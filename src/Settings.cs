@@ -1070,6 +1070,13 @@ public partial class Settings : MonoBehaviour
 			planeCameras[cameraIndex].gameObject.SetActive(true);
 	}
 
+	public void ChangeCamera(bool changingPlane)
+	{
+		HideCamera();
+		cameraIndex = (cameraIndex + 1) % cameras.Length;
+		ShowCamera();
+	}
+
 	public void HideCamera()
 	{
 		cameras[cameraIndex].enabled = false;

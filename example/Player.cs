@@ -1,0 +1,197 @@
+// The Player's commands: what a user types to drive the game (see README).
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+public class Player
+{
+	readonly Dictionary<string, Touch> held = new Dictionary<string, Touch>();
+	int nextFinger;
+
+	/// <summary>Registers the scenes and starts at the first one; two frames reach the main menu.</summary>
+	public void Boot ()
+	{
+		Scenes.Register();
+		Host.LoadScene("Start");
+		Frames(2);
+	}
+
+	public void Execute (string line)
+	{
+		var words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0)
+			return;
+		try {
+			switch (words[0]) {
+			case "frames": Frames(int.Parse(words[1])); break;
+			case "click": Click(words[1]); break;
+			case "tap": if (words.Length == 3) Tap(new Vector2(Number(words[1]), Number(words[2]))); else Tap(Center(Find(words[1]))); break;
+			case "drag": Drag(words[1], Number(words[2]), Number(words[3])); break;
+			case "release": Release(words[1]); break;
+			case "send": Send(Find(words[1]), words[2], words.Length > 3 ? string.Join(" ", words.Skip(3)) : null); break;
+			case "pref": PlayerPrefs.SetString(words[1], string.Join(" ", words.Skip(2))); PlayerPrefs.Save(); break;
+			case "show": if (words.Length > 1) ShowObject(Find(words[1])); else ShowScene(); break;
+			default: Say("unknown command: " + words[0]); break;
+			}
+		}
+		catch (Exception e) when (e is PlayerException || e is FormatException || e is IndexOutOfRangeException) {
+			Say(e is PlayerException ? e.Message : "usage: " + words[0] + " (see README)");
+		}
+	}
+
+	public void Frames (int count)
+	{
+		for (int i = 0; i < count && !Host.QuitRequested; i++) {
+			Host.SetTouches(held.Values.ToArray());
+			Host.Frame();
+		}
+	}
+
+	void Click (string name)
+	{
+		var button = Find(name).GetComponent<UIButton>();
+		if (button == null)
+			throw new PlayerException(name + " is not a button");
+		button.Click();
+		Frames(1);
+	}
+
+	void Tap (Vector2 point)
+	{
+		int finger = nextFinger++;
+		Touches(Host.MakeTouch(finger, point, TouchPhase.Began));
+		Touches(Host.MakeTouch(finger, point, TouchPhase.Ended));
+	}
+
+	// Begins a touch on the object and moves it to X,Y of its half size from its centre; it is held
+	// (stationary) through later frames until released.
+	void Drag (string name, float x, float y)
+	{
+		var rect = Host.ScreenRect(Element(Find(name)));
+		var point = new Vector2(rect.x + rect.width * (1 + x) / 2, rect.y + rect.height * (1 + y) / 2);
+		Touch touch;
+		if (!held.TryGetValue(name, out touch)) {
+			touch = Host.MakeTouch(nextFinger++, Center(Find(name)), TouchPhase.Began);
+			Touches(touch);
+		}
+		held.Remove(name);
+		Touches(Host.MakeTouch(touch.fingerId, point, TouchPhase.Moved));
+		held[name] = Host.MakeTouch(touch.fingerId, point, TouchPhase.Stationary);
+	}
+
+	void Release (string name)
+	{
+		Touch touch;
+		if (!held.TryGetValue(name, out touch))
+			throw new PlayerException("no touch held on " + name);
+		held.Remove(name);
+		Touches(Host.MakeTouch(touch.fingerId, touch.position, TouchPhase.Ended));
+	}
+
+	// Runs one frame with the held touches plus this one.
+	void Touches (Touch touch)
+	{
+		Host.SetTouches(held.Values.Append(touch).ToArray());
+		Host.Frame();
+	}
+
+	void Send (GameObject target, string method, string argument)
+	{
+		if (argument == null)
+			target.SendMessage(method);
+		else
+			target.SendMessage(method, Argument(argument));
+		Frames(1);
+	}
+
+	static object Argument (string text)
+	{
+		int i;
+		float f;
+		bool b;
+		if (int.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out i)) return i;
+		if (float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out f)) return f;
+		if (bool.TryParse(text, out b)) return b;
+		return text;
+	}
+
+	static float Number (string text)
+	{
+		return float.Parse(text, CultureInfo.InvariantCulture);
+	}
+
+	/// <summary>The scene object of that name, an active one first.</summary>
+	public static GameObject Find (string name)
+	{
+		var all = Host.SceneObjects.Where(o => o && o.name == name).ToList();
+		var found = all.FirstOrDefault(o => o.activeInHierarchy) ?? all.FirstOrDefault();
+		if (found == null)
+			throw new PlayerException("no object " + name);
+		return found;
+	}
+
+	static Component Element (GameObject go)
+	{
+		Component element = go.GetComponent<GUITexture>();
+		if (element == null)
+			element = go.GetComponent<GUIText>();
+		if (element == null)
+			throw new PlayerException(go.name + " has no GUITexture or GUIText");
+		return element;
+	}
+
+	static Vector2 Center (GameObject go)
+	{
+		var rect = Host.ScreenRect(Element(go));
+		return new Vector2(rect.x + rect.width / 2, rect.y + rect.height / 2);
+	}
+
+	void ShowScene ()
+	{
+		foreach (var go in Host.SceneObjects.Where(o => o && o.activeInHierarchy)) {
+			var text = Text(go);
+			Say(go.name + (text != null ? ": \"" + text.Replace("\n", "\\n") + "\"" : ""));
+		}
+	}
+
+	static string Text (GameObject go)
+	{
+		var label = go.GetComponent<UILabel>();
+		if (label != null)
+			return label.text;
+		var guiText = go.GetComponent<GUIText>();
+		return guiText != null ? guiText.text : null;
+	}
+
+	void ShowObject (GameObject go)
+	{
+		Say(go.name + (go.activeInHierarchy ? "" : " (inactive)") + " position " + go.transform.position + " rotation " + go.transform.eulerAngles);
+		foreach (var script in go.GetComponents<MonoBehaviour>()) {
+			Say("  " + script.GetType().Name + (script.enabled ? "" : " (disabled)"));
+			foreach (var field in script.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+				Say("    " + field.Name + " = " + Value(field.GetValue(script)));
+		}
+	}
+
+	static string Value (object value)
+	{
+		if (value is UnityEngine.Object)
+			return (UnityEngine.Object)value ? ((UnityEngine.Object)value).name : "null";
+		if (value is Array)
+			return "[" + ((Array)value).Length + "]";
+		return value == null ? "null" : Convert.ToString(value, CultureInfo.InvariantCulture);
+	}
+
+	static void Say (string text)
+	{
+		Host.Output(text);
+	}
+}
+
+public class PlayerException : Exception
+{
+	public PlayerException (string message) : base(message) {}
+}

@@ -1,0 +1,16 @@
+// The Player's console: starts at the first scene and runs typed commands until the input ends or
+// the game quits.
+using System;
+
+static class Program
+{
+	static void Main ()
+	{
+		var player = new Player();
+		player.Boot();
+		Console.WriteLine("Commands: frames N | click NAME | tap NAME | tap X Y | drag NAME X Y | release NAME | send NAME METHOD [ARG] | pref KEY VALUE | show [NAME]");
+		string line;
+		while (!UnityEngine.Host.QuitRequested && (line = Console.ReadLine()) != null)
+			player.Execute(line);
+	}
+}

@@ -1,0 +1,4 @@
+public enum Device
+{
+	iPhone, iPad, AndroidPhone, AndroidTablet
+}

@@ -1,0 +1,35 @@
+using UnityEngine;
+
+[System.Serializable]
+public class MenuMission : MonoBehaviour
+{
+	public UIButton[] buttonsToDisable;
+	public GameObject lockGameObject;
+	public int reward = 100;
+
+	public void Start () {
+		// The chosen plane's lock is shown while it is still locked; ClearLock hides it after an
+		// unlock in this menu.
+		lockGameObject.SetActive(Locks.IsLocked(Locks.LookupPlaneIndex(Settings.planeName)));
+	}
+
+	public void enableButtons (bool enable) {
+		foreach (UIButton button in buttonsToDisable) button.isEnabled = enable;
+	}
+
+	public void OnAlertClose () {
+		enableButtons(true);
+	}
+
+	public void ClearLock (int planeIndex) {
+		if (!Locks.IsLocked(planeIndex)) lockGameObject.SetActive(false);
+	}
+
+	public void MissionPressed (MissionButton missionButton) {
+		Game.destinationAirport = missionButton.button;
+		// After a landing the next flight takes off where the last one ended.
+		if (Game.lastPlaneLocation) Game.takeoffAirport = Game.lastAirport;
+		Game.missionReward = reward;
+		Application.LoadLevel("Game");
+	}
+}

@@ -1,0 +1,4 @@
+public enum PlaneType
+{
+	None, SmallProp, LargeProp, SmallJet, LargeJet, SmallSeaplane, LargeSeaplane
+}

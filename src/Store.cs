@@ -1,0 +1,4 @@
+public enum Store
+{
+	iOS, GooglePlay, Amazon
+}

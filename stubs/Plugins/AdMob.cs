@@ -1,0 +1,55 @@
+// Stand-in for the AdMob plug-in (the ad service): a plain stand-in, not rebuilt. It prints each
+// call; a banner shown by createBanner raises receivedAdEvent and reports its height until hidden;
+// an interstitial is ready once requested and used up when displayed.
+using UnityEngine;
+
+public enum AdMobAndroidAd { smartBanner }
+
+public enum AdMobAdPlacement { TopCenter }
+
+public static class AdMobAndroid {
+	static bool bannerShown, bannerHidden, interstitialReady;
+
+	public static void createBanner (string adUnitId, AdMobAndroidAd type, AdMobAdPlacement placement) {
+		Debug.Log("AdMob: createBanner " + adUnitId + " " + type + " " + placement);
+		bannerShown = true;
+		bannerHidden = false;
+		AdMobAndroidManager.RaiseReceivedAd();
+	}
+
+	public static void hideBanner (bool shouldHide) {
+		Debug.Log("AdMob: hideBanner " + shouldHide);
+		bannerHidden = shouldHide;
+	}
+
+	// Height in pixels of the banner on screen, 0 when none is showing.
+	public static float getAdViewHeight () {
+		float height = bannerShown && !bannerHidden ? Mathf.Round(Screen.height * 0.1f) : 0f;
+		Debug.Log("AdMob: getAdViewHeight " + height);
+		return height;
+	}
+
+	public static void requestInterstital (string adUnitId) {
+		Debug.Log("AdMob: requestInterstital " + adUnitId);
+		interstitialReady = true;
+	}
+
+	public static bool isInterstitalReady () {
+		Debug.Log("AdMob: isInterstitalReady " + interstitialReady);
+		return interstitialReady;
+	}
+
+	public static void displayInterstital () {
+		Debug.Log("AdMob: displayInterstital" + (interstitialReady ? "" : " (none ready)"));
+		interstitialReady = false;
+	}
+}
+
+public static class AdMobAndroidManager {
+	public static event System.Action receivedAdEvent;
+
+	internal static void RaiseReceivedAd () {
+		Debug.Log("AdMob: receivedAdEvent");
+		if (receivedAdEvent != null) receivedAdEvent();
+	}
+}
