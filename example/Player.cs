@@ -16,7 +16,7 @@ public class Player
 	{
 		Scenes.Register();
 		Host.LoadScene("Start");
-		Frames(2);
+		Settle();
 	}
 
 	public void Execute (string line)
@@ -50,20 +50,39 @@ public class Player
 		}
 	}
 
+	// Runs the frame in which a command acts, and one more for each scene that loads, so that the new
+	// scene has started (as on a screen, where a user sees it before touching it).
+	void Settle ()
+	{
+		var level = Host.LoadedLevel;
+		Frames(1);
+		Started(level);
+	}
+
+	void Started (string level)
+	{
+		while (level != Host.LoadedLevel && !Host.QuitRequested) {
+			level = Host.LoadedLevel;
+			Frames(1);
+		}
+	}
+
 	void Click (string name)
 	{
 		var button = Find(name).GetComponent<UIButton>();
-		if (button == null)
-			throw new PlayerException(name + " is not a button");
+		if (button == null || !button.gameObject.activeInHierarchy)
+			throw new PlayerException(name + " is not a button on the screen");
 		button.Click();
-		Frames(1);
+		Settle();
 	}
 
 	void Tap (Vector2 point)
 	{
 		int finger = nextFinger++;
+		var level = Host.LoadedLevel;
 		Touches(Host.MakeTouch(finger, point, TouchPhase.Began));
 		Touches(Host.MakeTouch(finger, point, TouchPhase.Ended));
+		Started(level);
 	}
 
 	// Begins a touch on the object and moves it to X,Y of its half size from its centre; it is held
@@ -88,7 +107,9 @@ public class Player
 		if (!held.TryGetValue(name, out touch))
 			throw new PlayerException("no touch held on " + name);
 		held.Remove(name);
+		var level = Host.LoadedLevel;
 		Touches(Host.MakeTouch(touch.fingerId, touch.position, TouchPhase.Ended));
+		Started(level);
 	}
 
 	// Runs one frame with the held touches plus this one.
@@ -104,7 +125,7 @@ public class Player
 			target.SendMessage(method);
 		else
 			target.SendMessage(method, Argument(argument));
-		Frames(1);
+		Settle();
 	}
 
 	static object Argument (string text)

@@ -78,12 +78,12 @@ public static partial class Scenes
 	static GameObject UIRoot (out Camera cam, out Transform center)
 	{
 		var root = Make("UI Root");
-		root.transform.localScale = Vector3.one * (2f / Screen.height);
 		cam = Make("UICamera", root).AddComponent<Camera>();
 		cam.orthographic = true;
 		cam.orthographicSize = 1;
 		cam.transform.position = new Vector3(0, 0, -10);
 		center = Make("Center", root).transform;
+		root.transform.localScale = Vector3.one * (2f / Screen.height);
 		return root;
 	}
 

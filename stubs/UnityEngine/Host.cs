@@ -25,7 +25,7 @@ namespace UnityEngine
 		public static string[] QualityNames
 		{
 			get { return QualitySettings.names; }
-			set { QualitySettings.names_ = value == null ? new string[0] : (string[])value.Clone(); QualitySettings.SetQualityLevel(QualitySettings.level); }
+			set { QualitySettings.list = value == null ? new string[0] : (string[])value.Clone(); QualitySettings.SetQualityLevel(QualitySettings.level); }
 		}
 		public static void SetAcceleration(Vector3 a) { Input.tilt = a; }
 		public static void SetKey(KeyCode k, bool down) { if (down) Input.keys.Add(k); else Input.keys.Remove(k); }

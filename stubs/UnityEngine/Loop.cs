@@ -126,6 +126,9 @@ namespace UnityEngine
 			catch (TargetInvocationException e) { LogException(e.InnerException); }
 		}
 
+		// Everything the engine prints; nothing while Host.Reset tears the old objects down.
+		internal static void Print(string line) { if (!resetting) Host.Output(line); }
+
 		internal static void LogException(Exception e)
 		{
 			var frames = new System.Diagnostics.StackTrace(e).GetFrames();
@@ -133,11 +136,11 @@ namespace UnityEngine
 			Debug.LogError(e.GetType().Name + ": " + e.Message + (at == null ? "" : " (at " + at.DeclaringType?.Name + "." + at.Name + ")"));
 		}
 
-		// SendMessage: every script on the object that has the method; inactive objects get nothing.
+		// SendMessage: every script on the object that has the method; inactive objects and prefabs get nothing.
 		internal static void Send(GameObject go, string name, object arg, bool hasArg, bool require)
 		{
 			bool any = false;
-			if (!go.destroyed && go.activeInHierarchy)
+			if (go.Live)
 				foreach (var c in go.components.ToArray())
 				{
 					if (!(c is MonoBehaviour) || c.destroyed) continue;
@@ -397,15 +400,15 @@ namespace UnityEngine
 			if (Engine.scenes.ContainsKey(name)) Engine.pendingLevel = name;
 			else Debug.LogError("Level '" + name + "' (-1) couldn't be loaded because it has not been added to the build settings.");
 		}
-		public static void OpenURL(string url) { Host.Output("OpenURL: " + url); }
+		public static void OpenURL(string url) { Engine.Print("OpenURL: " + url); }
 		public static void Quit() { Engine.quit = true; }
 		public static string persistentDataPath { get { return Host.PersistentDataPath; } }
 	}
 
 	public static class Debug
 	{
-		public static void Log(object message) { Host.Output(message == null ? "Null" : message.ToString()); }
-		public static void LogError(object message) { Host.Output("Error: " + (message == null ? "Null" : message.ToString())); }
+		public static void Log(object message) { Engine.Print(message == null ? "Null" : message.ToString()); }
+		public static void LogError(object message) { Engine.Print("Error: " + (message == null ? "Null" : message.ToString())); }
 	}
 
 	public static class Resources
@@ -417,12 +420,12 @@ namespace UnityEngine
 	public static class QualitySettings
 	{
 		static readonly string[] unityNames = { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" };
-		internal static string[] names_ = unityNames;
+		internal static string[] list = unityNames;
 		internal static int level;
-		internal static void Reset() { names_ = unityNames; level = 0; }
-		public static string[] names { get { return (string[])names_.Clone(); } }
+		internal static void Reset() { list = unityNames; level = 0; }
+		public static string[] names { get { return (string[])list.Clone(); } }
 		public static int GetQualityLevel() { return level; }
-		public static void SetQualityLevel(int index, bool applyExpensiveChanges = true) { level = Mathf.Clamp(index, 0, Math.Max(names_.Length - 1, 0)); }
+		public static void SetQualityLevel(int index, bool applyExpensiveChanges = true) { level = Mathf.Clamp(index, 0, Math.Max(list.Length - 1, 0)); }
 	}
 
 	// Kept as lines "type<TAB>key<TAB>value" in PlayerPrefs.txt in persistentDataPath; written on every change.
