@@ -43,7 +43,8 @@ public static partial class Scenes
 		bool large = System.Array.IndexOf(largeProps, name) >= 0 || System.Array.IndexOf(largeJets, name) >= 0;
 		var plane = Host.CreatePrefab(name);
 		var movement = plane.AddComponent<PlaneMovement>();
-		if (System.Array.IndexOf(flyingBoats, name) >= 0)
+		movement.seaplane = System.Array.IndexOf(flyingBoats, name) >= 0;
+		if (movement.seaplane)
 			movement.planeType = large ? PlaneType.LargeSeaplane : PlaneType.SmallSeaplane;
 		else if (System.Array.IndexOf(largeJets, name) >= 0)
 			movement.planeType = PlaneType.LargeJet;

@@ -74,7 +74,7 @@ public static partial class Scenes
 		settings.pause = pause.gameObject;
 		settings.stormEffect = storm;
 		settings.takingScreenshot = false;
-		settings.pathLocs = new Vector3[100];
+		settings.pathLocs = new Vector3[40];
 		settings.buoys = Make("Buoys", world);
 		settings.androidShadow = Make("AndroidShadow");
 		settings.androidShadow.AddComponent<FS_ShadowSimple>();

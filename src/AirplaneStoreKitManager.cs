@@ -7,9 +7,15 @@ using UnityEngine;
 public class AirplaneStoreKitManager : MonoBehaviour {
 
 	public GameObject locks;
+	public bool fullGamePurchased;
 
 	public void ManagerSetLocks (GameObject locksObject) {
 		locks = locksObject;
+	}
+
+	// Locks tells its object whenever the full game becomes bought (or is reset).
+	public void FullGamePurchased (bool purchased) {
+		fullGamePurchased = purchased;
 	}
 
 	public void Purchase (string sku) {

@@ -33,6 +33,7 @@ public abstract class PlayerTest : IDisposable
 		foreach (var pair in statics)
 			pair.Key.SetValue(null, Copy(pair.Value));
 		Host.Reset();
+		AppStore.Reset();
 		Host.PersistentDataPath = prefs;
 		Host.Output = Log.Add;
 		Player = new Player();
@@ -63,7 +64,7 @@ public abstract class PlayerTest : IDisposable
 
 	protected static bool Active (string name)
 	{
-		return Player.Find(name).activeInHierarchy;
+		return Host.SceneObjects.Any(o => o.name == name && o.activeInHierarchy);
 	}
 
 	protected static string Text (string name)
@@ -74,7 +75,10 @@ public abstract class PlayerTest : IDisposable
 	/// <summary>From the main menu to the flight scene with that environment, plane and mission.</summary>
 	protected void Fly (string environment = "day", string plane = "Cessna182S", int mission = 1)
 	{
-		Run("click Play", "click " + environment, "click " + plane, "click Mission" + mission);
+		Run("click Play", "click " + environment, "click " + plane);
+		if (Active("RateAlert"))
+			Run("click RateNo");
+		Run("click Mission" + mission);
 	}
 
 	protected static PlaneMovement Plane

@@ -2,6 +2,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
 using System.Reflection;
 
 namespace UnityEngine
@@ -434,7 +436,7 @@ namespace UnityEngine
 		static Dictionary<string, object> prefs;
 		static string loadedFrom;
 
-		static string File { get { return System.IO.Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"); } }
+		static string FilePath { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"); } }
 
 		static Dictionary<string, object> Prefs
 		{
@@ -443,13 +445,13 @@ namespace UnityEngine
 				if (prefs != null && loadedFrom == Application.persistentDataPath) return prefs;
 				prefs = new Dictionary<string, object>();
 				loadedFrom = Application.persistentDataPath;
-				if (System.IO.File.Exists(File))
-					foreach (var line in System.IO.File.ReadAllLines(File))
+				if (File.Exists(FilePath))
+					foreach (var line in File.ReadAllLines(FilePath))
 					{
 						var p = line.Split('\t');
 						if (p.Length != 3) continue;
 						var key = Unescape(p[1]);
-						if (p[0] == "i" && int.TryParse(p[2], out var i)) prefs[key] = i;
+						if (p[0] == "i" && int.TryParse(p[2], NumberStyles.Integer, CultureInfo.InvariantCulture, out var i)) prefs[key] = i;
 						else if (p[0] == "s") prefs[key] = Unescape(p[2]);
 					}
 				return prefs;
@@ -485,12 +487,9 @@ namespace UnityEngine
 			if (Engine.resetting) return;	// OnDisable/OnDestroy during Host.Reset write nothing
 			var lines = new List<string>();
 			foreach (var kv in Prefs)
-			{
-				var value = kv.Value is int i ? "i\t" + Escape(kv.Key) + "\t" + i.ToString(System.Globalization.CultureInfo.InvariantCulture) : "s\t" + Escape(kv.Key) + "\t" + Escape((string)kv.Value);
-				lines.Add(value);
-			}
-			System.IO.Directory.CreateDirectory(Application.persistentDataPath);
-			System.IO.File.WriteAllLines(File, lines);
+				lines.Add(kv.Value is int i ? "i\t" + Escape(kv.Key) + "\t" + i.ToString(CultureInfo.InvariantCulture) : "s\t" + Escape(kv.Key) + "\t" + Escape((string)kv.Value));
+			Directory.CreateDirectory(Application.persistentDataPath);
+			File.WriteAllLines(FilePath, lines);
 		}
 	}
 }
