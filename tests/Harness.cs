@@ -72,6 +72,12 @@ public abstract class PlayerTest : IDisposable
 		return Get<UILabel>(name).text;
 	}
 
+	/// <summary>State that a stand-in keeps where only the engine would render or play it.</summary>
+	protected static T Kept<T> (object target, string field)
+	{
+		return (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
+	}
+
 	/// <summary>From the main menu to the flight scene with that environment, plane and mission.</summary>
 	protected void Fly (string environment = "day", string plane = "Cessna182S", int mission = 1)
 	{
