@@ -104,7 +104,13 @@ public class ElsewhereTests : PlayerTest
 		Run("tap PauseButton", "send Resume Pressed");
 		Assert.True(Active("ResumePressed"));
 		Assert.False(Active("ResumeNormal"));
-		Run("tap BackToMenu");
+		var back = Get<GUITexture>("BackToMenu");
+		var color = back.color;
+		Run("drag BackToMenu 0 0", "frames 1");
+		Assert.Equal(Get<HighlightButton>("BackToMenu").selectedColor, back.color);
+		Run("drag BackToMenu 1 1", "frames 1");
+		Assert.Equal(color, back.color);
+		Run("drag BackToMenu 0 0", "release BackToMenu");
 		Assert.Equal("MenuMain", Host.LoadedLevel);
 	}
 
@@ -130,5 +136,15 @@ public class ElsewhereTests : PlayerTest
 		Plane.transform.position = Player.Find("OnOffZone").transform.position;
 		Run("frames 1");
 		Assert.True(Active("ZoneLights"));
+		bool misty = false;
+		for (int i = 0; i < 20 && !misty; i++) {
+			Plane.transform.position = Player.Find("MistZone").transform.position;
+			Run("frames 1");
+			misty = Active("MistCloud");
+			Plane.transform.position = new Vector3(0, 300, 2600);
+			Run("frames 1");
+			Assert.False(Active("MistCloud"));
+		}
+		Assert.True(misty);
 	}
 }
