@@ -11,7 +11,7 @@ public class Player
 	readonly Dictionary<string, Touch> held = new Dictionary<string, Touch>();
 	int nextFinger;
 
-	/// <summary>Registers the scenes and starts at the first one; two frames reach the main menu.</summary>
+	/// <summary>Registers the scenes and starts at the first one, which goes on to the main menu.</summary>
 	public void Boot ()
 	{
 		Scenes.Register();

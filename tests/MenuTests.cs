@@ -229,6 +229,8 @@ public class MenuTests : PlayerTest
 		Run("click RateYes");
 		Assert.Contains("OpenURL: https://play.google.com/store/apps/details?id=com.examplegames.airplaneflyhawaii", Log);
 		Assert.Equal("MenuMission", Host.LoadedLevel);
+		Run("click Mission1");
+		Assert.Equal(2, Locks.numberOfPlays);
 		Restart();
 		Locks.numberOfPlays = 3;
 		Run("click Play", "click day", "click Cessna182S");
@@ -244,6 +246,7 @@ public class MenuTests : PlayerTest
 		Assert.Equal(2, Game.destinationAirport);
 		Assert.Equal(100, Game.missionReward);
 		Assert.Equal(2, Game.takeoffAirport);
+		Assert.Equal(1, PlayerPrefs.GetInt("plays"));
 	}
 
 	[Fact]
