@@ -1,6 +1,5 @@
 // The Player's flight scene "Game" and the resources it loads: two airports on one line, water, a
 // terrain island for the clouds, the HUD, cameras, map, tips, pause and the scenery scripts.
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 // Jobs 1-9 and 11: boot, the main menu, tutorial, options and choosing a flight.
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
