@@ -10,21 +10,12 @@ public static partial class Scenes
 
 	static BoxCollider Box (string name, GameObject parent, Vector3 center, Vector3 size, string tag, int layer, bool trigger)
 	{
-		var go = Make(name, parent);
-		go.transform.position = center;
-		go.transform.localScale = size;
+		var go = Make(name, parent, center, size);
 		go.tag = tag;
 		go.layer = layer;
 		var box = go.AddComponent<BoxCollider>();
 		box.isTrigger = trigger;
 		return box;
-	}
-
-	static GameObject Marker (string name, GameObject parent, Vector3 position)
-	{
-		var go = Make(name, parent);
-		go.transform.position = position;
-		return go;
 	}
 
 	/// <summary>Airport n: a 2000-long runway along z at z = -4000 * (n - 1), top at y 1, with its
@@ -35,11 +26,11 @@ public static partial class Scenes
 		var z = -4000f * (n - 1);
 		airport.transform.position = new Vector3(0, 0, z);
 		Box("Airport" + n + "Runway", airport, new Vector3(0, 0.5f, z), new Vector3(60, 1, 2000), "runway", GroundLayer, false);
-		Marker("Airport" + n + "StartingPoint", airport, new Vector3(0, 1.13f, z - 900));
-		Marker("Airport" + n + "StartingPoint2", airport, new Vector3(20, 1.13f, z - 900));
-		Marker("Airport" + n + "FinishPoint", airport, new Vector3(0, 1.13f, z + 500));
-		Marker("Airport" + n + "SafeLandingZone", airport, new Vector3(0, 1, z));
-		Marker("Airport" + n + "Helipad", airport, new Vector3(100, 1.63f, z));
+		Make("Airport" + n + "StartingPoint", airport, new Vector3(0, 1.13f, z - 900), Vector3.one);
+		Make("Airport" + n + "StartingPoint2", airport, new Vector3(20, 1.13f, z - 900), Vector3.one);
+		Make("Airport" + n + "FinishPoint", airport, new Vector3(0, 1.13f, z + 500), Vector3.one);
+		Make("Airport" + n + "SafeLandingZone", airport, new Vector3(0, 1, z), Vector3.one);
+		Make("Airport" + n + "Helipad", airport, new Vector3(100, 1.63f, z), Vector3.one);
 		Box("helipad", airport, new Vector3(100, 0.75f, z), new Vector3(30, 1.5f, 30), "runway", GroundLayer, false);
 		Box("Airport" + n + "AutoLandZone", airport, new Vector3(0, 400, z), new Vector3(1500, 800, 3000), "helps", 0, true);
 		Box("Airport" + n + "Trigger", airport, new Vector3(0, 10, z), new Vector3(260, 20, 2200), "airport", 0, true);

@@ -74,6 +74,13 @@ public static partial class Scenes
 		return texture;
 	}
 
+	static GameObject UIRoot ()
+	{
+		Camera cam;
+		Transform center;
+		return UIRoot(out cam, out center);
+	}
+
 	/// <summary>NGUI's root: an orthographic UI camera and a root scaled so one unit is one pixel.</summary>
 	static GameObject UIRoot (out Camera cam, out Transform center)
 	{
@@ -98,9 +105,7 @@ public static partial class Scenes
 
 	static void MenuMain ()
 	{
-		Camera cam;
-		Transform center;
-		var ui = UIRoot(out cam, out center);
+		var ui = UIRoot();
 		var menu = Make("MenuMain", ui).AddComponent<MenuMain>();
 		var buttons = new List<UIButton>();
 		foreach (var action in new[] { "Play", "Options", "Tutorial", "Website", "RateLink", "Quit", "Restore", "ChangeLanguage", "Reset", "UnlockAll", "LessPoints", "MorePoints", "Ad" })
@@ -239,9 +244,7 @@ public static partial class Scenes
 
 	static void MenuMission ()
 	{
-		Camera cam;
-		Transform center;
-		var ui = UIRoot(out cam, out center);
+		var ui = UIRoot();
 		var menu = Make("MenuMission", ui).AddComponent<MenuMission>();
 		menu.lockGameObject = Make("PlaneLock", ui);
 		var buttons = new List<UIButton>();
@@ -258,17 +261,13 @@ public static partial class Scenes
 
 	static void MenuOptions ()
 	{
-		Camera cam;
-		Transform center;
-		var ui = UIRoot(out cam, out center);
+		var ui = UIRoot();
 		Button("Back", ui, null, "Pressed").gameObject.AddComponent<BackButton2>().levelToLoad = "MenuMain";
 	}
 
 	static void Tutorial ()
 	{
-		Camera cam;
-		Transform center;
-		var ui = UIRoot(out cam, out center);
+		var ui = UIRoot();
 		var tutorial = Make("Tutorial", ui).AddComponent<Tutorial>();
 		tutorial.screens = new[] { Make("Screen1", ui), Make("Screen2", ui), Make("Screen3", ui) };
 		var next = Button("Next", ui, tutorial.gameObject, "nextPressed");

@@ -4,13 +4,6 @@ using Xunit;
 
 public class FlightTests : PlayerTest
 {
-	static Transform PlaneTransform { get { return Plane.transform; } }
-
-	void TakeOff ()
-	{
-		Run("drag Throttle 0 1", "frames 360", "drag Stick 0 -1", "frames 60", "release Stick");
-	}
-
 	[Fact]
 	public void SetupPreparesEachEnvironmentAndPlacesThePlane ()
 	{

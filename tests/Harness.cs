@@ -91,4 +91,15 @@ public abstract class PlayerTest : IDisposable
 	{
 		get { return Get<Settings>("Settings").planeMovement; }
 	}
+
+	protected static Transform PlaneTransform
+	{
+		get { return Plane.transform; }
+	}
+
+	/// <summary>Full throttle to take-off speed, then the stick pulled back for a second.</summary>
+	protected void TakeOff ()
+	{
+		Run("drag Throttle 0 1", "frames 360", "drag Stick 0 -1", "frames 60", "release Stick");
+	}
 }

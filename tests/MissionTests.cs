@@ -5,13 +5,6 @@ using Xunit;
 
 public class MissionTests : PlayerTest
 {
-	static Transform PlaneTransform { get { return Plane.transform; } }
-
-	void TakeOff ()
-	{
-		Run("drag Throttle 0 1", "frames 360", "drag Stick 0 -1", "frames 60", "release Stick");
-	}
-
 	void Park ()
 	{
 		Run("drag Throttle 0 -1", "release Throttle", "frames 20");
