@@ -246,7 +246,7 @@ public static partial class Scenes
 	{
 		var ui = UIRoot();
 		var menu = Make("MenuMission", ui).AddComponent<MenuMission>();
-		menu.lockGameObject = Make("PlaneLock", ui);
+		menu.lockGameObject = Button("PlaneLock", ui, menu.gameObject, "LockPressed").gameObject;
 		var buttons = new List<UIButton>();
 		for (int airport = 1; airport <= Airports; airport++) {
 			var button = Button("Mission" + airport, ui, menu.gameObject, "MissionPressed");
@@ -256,7 +256,9 @@ public static partial class Scenes
 			buttons.Add(button);
 		}
 		menu.buttonsToDisable = buttons.ToArray();
-		Alerts(ui, "PurchasePlanePressed").menuMission = menu;
+		menu.alertParent = Alerts(ui, "PurchasePlanePressed");
+		menu.alertParent.menuMission = menu;
+		menu.unlockAlert = menu.alertParent.alerts[0];
 	}
 
 	static void MenuOptions ()

@@ -5,12 +5,22 @@ public class MenuMission : MonoBehaviour
 {
 	public UIButton[] buttonsToDisable;
 	public GameObject lockGameObject;
+	public GameObject unlockAlert;
+	public AlertParent alertParent;
 	public int reward = 100;
 
 	public void Start () {
-		// The chosen plane's lock is shown while it is still locked; ClearLock hides it after an
-		// unlock in this menu.
+		// The chosen plane's lock is shown while it is still locked; a click on it opens the unlock
+		// alert, and OnAlertClose hides it (through ClearLock) once the plane is unlocked.
 		lockGameObject.SetActive(Locks.IsLocked(Locks.LookupPlaneIndex(Settings.planeName)));
+	}
+
+	public void LockPressed () {
+		int planeIndex = Locks.LookupPlaneIndex(Settings.planeName);
+		enableButtons(false);
+		alertParent.planeIndex = planeIndex;
+		((UnlockPlaneAlert)unlockAlert.GetComponent(typeof(UnlockPlaneAlert))).SetupPlaneText(planeIndex);
+		unlockAlert.SetActive(true);
 	}
 
 	public void enableButtons (bool enable) {
@@ -19,6 +29,7 @@ public class MenuMission : MonoBehaviour
 
 	public void OnAlertClose () {
 		enableButtons(true);
+		ClearLock(Locks.LookupPlaneIndex(Settings.planeName));
 	}
 
 	public void ClearLock (int planeIndex) {

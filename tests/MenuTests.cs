@@ -254,8 +254,16 @@ public class MenuTests : PlayerTest
 		Run("click Play", "click day", "click TestPlane");
 		Assert.Equal("MenuMission", Host.LoadedLevel);
 		Assert.True(Active("PlaneLock"));
-		Get<MenuMission>("MenuMission").enableButtons(false);
-		Run("send Locks PurchaseSuccessful com.ixranor.airplaneflyhawaii.f16", "send MenuMission ClearLock 36", "send AlertParent OkPressed");
+		Run("click PlaneLock");
+		Assert.Equal("Unlock F-16", Text("UnlockTitle"));
+		Assert.False(Get<UIButton>("Mission1").isEnabled);
+		Run("click PurchasePlane");
+		Assert.Contains("PurchaseCancelled called with error: User cancelled", Log);
+		Assert.False(Active("UnlockAlert"));
+		Assert.True(Active("PlaneLock"));
+		Assert.True(Get<UIButton>("Mission1").isEnabled);
+		AppStore.Own("com.ixranor.airplaneflyhawaii.f16");
+		Run("click PlaneLock", "click PurchasePlane");
 		Assert.False(Active("PlaneLock"));
 		Assert.True(Get<UIButton>("Mission1").isEnabled);
 	}
