@@ -13,6 +13,12 @@ public class Joystick : MonoBehaviour
 
 	private int fingerId = -1;
 
+	public void Start () {
+		// A throttle rests at idle until it is first moved.
+		if (!returnToCenter)
+			Stop();
+	}
+
 	public void Update () {
 		foreach (Touch touch in Input.touches) {
 			if (touch.phase == TouchPhase.Began && fingerId == -1 && guiTexture.HitTest(touch.position))

@@ -178,10 +178,10 @@ public class MapCamera : MonoBehaviour
 				var points1 = new Vector2[settings.pathLocsCount + 1];
 
 				int x = 0;
-				// Once the ring buffer has wrapped, the oldest entry sits just after pathLocsAt,
-				// so reading starts there and wraps to 0.
+				// Once the ring buffer has wrapped, the oldest entry sits at pathLocsAt, so
+				// reading starts there and wraps to 0.
 				if (settings.pathLocsCycled)
-					x = (settings.pathLocsAt + 1);
+					x = settings.pathLocsAt;
 				for (int i = 0; i < settings.pathLocsCount; i++) {
 					if (x >= settings.pathLocs.Length)
 						x = 0;

@@ -173,6 +173,7 @@ public partial class MenuMain : MonoBehaviour
 		
 		PlayerPrefs.SetInt("coins", p);
 		PlayerPrefs.Save();
+		Locks.coins = p;
 	}
 
 	public void UnlockAll() {

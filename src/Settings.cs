@@ -864,6 +864,7 @@ public partial class Settings : MonoBehaviour
 			stormEffect.heavyWind = true;
 		}
 		else
+		if (prefOptionEnvironment != "wind")
 			stormEffect.windy = false;
 		
 		// Setup runs last, after all the storm, fog and wind flags above have been set.
@@ -932,7 +933,7 @@ public partial class Settings : MonoBehaviour
 						pathLocsCycled = true;
 					}
 					
-					if (!pathLocsCycled)
+					if (pathLocsCount < pathLocs.Length)
 						pathLocsCount++;
 				}
 			}

@@ -7,7 +7,7 @@ public class FlightTests : PlayerTest
 	[Fact]
 	public void SetupPreparesEachEnvironmentAndPlacesThePlane ()
 	{
-		Run("click UnlockAll", "pref optionwind light");
+		Run("click UnlockAll");
 		foreach (var environment in new[] { "day", "dusk", "fog", "storm", "night", "wind" }) {
 			Fly(environment, "F16");
 			var settings = Get<Settings>("Settings");
@@ -16,7 +16,7 @@ public class FlightTests : PlayerTest
 			Assert.Equal("LargeSpeed", settings.largeScreen_speedScript.name);
 			Assert.Equal(environment == "fog" || environment == "storm" || environment == "night", RenderSettings.fog);
 			Assert.Equal(environment == "dusk" || environment == "storm", Active("DuskWater"));
-			Assert.True(settings.stormEffect.windy);
+			Assert.Equal(environment == "wind", settings.stormEffect.windy);
 			var sky = RenderSettings.skybox.name;
 			switch (environment) {
 			case "day": Assert.StartsWith("Day", sky); Assert.True(settings.stormEffect.cloudy); Assert.True(settings.day0Light.enabled); break;
@@ -36,6 +36,8 @@ public class FlightTests : PlayerTest
 	public void FlyingTakesOffPastTakeoffSpeedAndTheStickClimbs ()
 	{
 		Fly();
+		Run("frames 100");
+		Assert.Equal(0, Plane.speed);
 		Run("drag Throttle 0 1", "frames 300");
 		Assert.True(Plane.grounded);
 		Assert.InRange(Plane.speed, 1500, 2000);
@@ -243,8 +245,13 @@ public class FlightTests : PlayerTest
 		Assert.Equal(-2000 + Player.Find("World").transform.position.z, Player.Find("Map").transform.position.z, 1);
 		var ring = settings.pathLocs.Length;
 		Assert.True(settings.pathLocsCycled);
+		Assert.Equal(ring, settings.pathLocsCount);
 		for (int k = 1; k < ring; k++)
 			Assert.InRange(settings.pathLocs[(settings.pathLocsAt + k) % ring].z - settings.pathLocs[(settings.pathLocsAt + k - 1) % ring].z, 0, 1000);
+		Run("tap MapButton", "frames 1");
+		var map = Get<MapCamera>("Map");
+		var oldest = map.camera.WorldToViewportPoint(settings.pathLocs[settings.pathLocsAt]);
+		Assert.Equal(Screen.height * oldest.y, map.pathLine.points2[0].y, 1);
 	}
 
 	[Fact]

@@ -97,7 +97,9 @@ public class MenuTests : PlayerTest
 		Assert.True(Locks.fullgameUnlocked);
 		Assert.False(Active("UnlockAllText"));
 		Assert.False(Locks.IsLocked(2));
-		Run("click Reset");
+		Run("click MorePoints", "click MorePoints", "click MorePoints", "click Reset");
+		Assert.Equal(0, Locks.coins);
+		Assert.True(Locks.IsEnvLocked(1));
 		Assert.False(Locks.fullgameUnlocked);
 		Assert.True(Locks.IsLocked(2));
 		Assert.False(PlayerPrefs.HasKey("fullgameunlocked"));

@@ -5,11 +5,6 @@ using Xunit;
 
 public class MissionTests : PlayerTest
 {
-	void Park ()
-	{
-		Run("drag Throttle 0 -1", "release Throttle", "frames 20");
-	}
-
 	[Fact]
 	public void TipsFollowTheFlightAndHelpsTurnOffAfterFourLandings ()
 	{
@@ -73,8 +68,7 @@ public class MissionTests : PlayerTest
 	public void LandingOnTheDestinationPaysTheRewardAfterTheWait ()
 	{
 		Fly(mission: 2);
-		Park();
-		Run("frames 40");
+		Run("frames 60");
 		Assert.Equal("Land and stop on the runway to finish the mission.", Text("TipLabel"));
 		Run("frames 420");
 		Assert.Equal(0, Locks.coins);
@@ -99,8 +93,7 @@ public class MissionTests : PlayerTest
 	{
 		Run("pref optionhelps off");
 		Fly(mission: 2);
-		Park();
-		Run("frames 200", "drag Throttle 0 0", "frames 20", "drag Throttle 0 -1", "release Throttle", "frames 200");
+		Run("frames 220", "drag Throttle 0 0", "frames 20", "drag Throttle 0 -1", "release Throttle", "frames 200");
 		Assert.Equal(0, Locks.coins);
 		Run("frames 120");
 		Assert.Equal(100, Locks.coins);
