@@ -19,11 +19,23 @@ public class AirplaneStoreKitEventListener : MonoBehaviour {
 		locks.SendMessage("PurchaseCancelled", error);
 	}
 
+	public void storePurchaseFailed (string error) {
+		locks.SendMessage("PurchaseFailed", error);
+	}
+
+	public void storeBillingUnsupported () {
+		locks.SendMessage("InAppPurchasesUnsupported");
+	}
+
 	public void storeRestored (string sku) {
 		locks.SendMessage("PurchaseRestored", sku);
 	}
 
 	public void storeRestoreFinished () {
 		locks.SendMessage("RestoreFinished");
+	}
+
+	public void storeRestoreFailed (string error) {
+		locks.SendMessage("RestoreFailed");
 	}
 }

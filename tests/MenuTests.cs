@@ -71,16 +71,15 @@ public class MenuTests : PlayerTest
 	}
 
 	[Fact]
-	public void RestoreFailureShowsTheFailedAlertOnlyWhileWaiting ()
+	public void RestoreFailureShowsTheFailedAlertAndOkReenablesTheMenu ()
 	{
-		Run("send MenuMain RestoreFailed");
-		Assert.False(Active("RestoreFailed"));
-		Run("click Restore", "frames 400", "send MenuMain RestoreFailed");
-		Assert.False(Active("RestoreFailed"));
-		Player.Find("PleaseWait").SetActive(true);
-		Run("send MenuMain RestoreFailed");
+		AppStore.Fail("Network down");
+		Run("click Restore");
 		Assert.True(Active("RestoreFailed"));
 		Assert.False(Active("PleaseWait"));
+		Run("click RestoreFailedOk");
+		Assert.False(Active("RestoreFailed"));
+		Assert.True(Get<UIButton>("Play").isEnabled);
 	}
 
 	[Fact]

@@ -45,15 +45,19 @@ public class PurchaseTests : PlayerTest
 	[Fact]
 	public void AlreadyOwnedFailedAndCancelledErrorsTakeTheirOwnBranches ()
 	{
-		Run("click Play", "click day", "click F35", "click PurchasePlane", "send Locks PurchaseFailed 7:Item Already Owned");
+		AppStore.Fail("7:Item Already Owned");
+		Run("click Play", "click day", "click F35", "click PurchasePlane");
 		Assert.False(Locks.IsLocked(2));
 		Assert.True(Active("PurchasedAlready"));
-		Run("click PurchasedAlreadyOk", "send Locks PurchaseFailed Network down");
+		AppStore.Fail("Network down");
+		Run("click PurchasedAlreadyOk", "click F16", "click PurchasePlane");
 		Assert.True(Active("IapError"));
-		Run("click IapErrorOk", "send Locks PurchaseFailed User cancelled by the store");
+		AppStore.Fail("User cancelled by the store");
+		Run("click IapErrorOk", "click F16", "click PurchasePlane");
 		Assert.False(Active("IapError"));
 		Assert.Contains("PurchaseCancelled called with error: User cancelled by the store", Log);
-		Run("send Locks InAppPurchasesUnsupported");
+		AppStore.Unsupported();
+		Run("click F16", "click PurchasePlane");
 		Assert.True(Active("IapError"));
 	}
 
