@@ -44,14 +44,15 @@ public class MenuTests : PlayerTest
 	[Fact]
 	public void ChangeLanguageSavesTheNextLanguageAndLabelsRereadTheirTerms ()
 	{
-		Get<UILabel>("Title").text = "";
 		Run("click ChangeLanguage");
 		Assert.Equal("German", PlayerPrefs.GetString("optionlanguage"));
-		Assert.Equal("German", I2.Loc.LocalizationManager.CurrentLanguage);
-		Assert.Equal("Island Flight", Text("Title"));
+		Assert.Equal("Inselflug", Text("Title"));
+		Restart();
+		Assert.Equal("Inselflug", Text("Title"));
 		for (int i = 1; i < Locks.languages.Length; i++)
 			Run("click ChangeLanguage");
 		Assert.Equal(Locks.languages[0], PlayerPrefs.GetString("optionlanguage"));
+		Assert.Equal("Island Flight", Text("Title"));
 	}
 
 	[Fact]
