@@ -32,6 +32,7 @@ public class Player
 			case "drag": Drag(words[1], Number(words[2]), Number(words[3])); break;
 			case "release": Release(words[1]); break;
 			case "send": Send(Find(words[1]), words[2], words.Length > 3 ? string.Join(" ", words.Skip(3)) : null); break;
+			case "axis": Host.SetAxis(words[1], Number(words[2])); break;
 			case "pref": PlayerPrefs.SetString(words[1], string.Join(" ", words.Skip(2))); PlayerPrefs.Save(); break;
 			case "show": if (words.Length > 1) ShowObject(Find(words[1])); else ShowScene(); break;
 			default: Say("unknown command: " + words[0]); break;
@@ -190,19 +191,41 @@ public class Player
 	void ShowObject (GameObject go)
 	{
 		Say(go.name + (go.activeInHierarchy ? "" : " (inactive)") + " position " + go.transform.position + " rotation " + go.transform.eulerAngles);
-		foreach (var script in go.GetComponents<MonoBehaviour>()) {
-			Say("  " + script.GetType().Name + (script.enabled ? "" : " (disabled)"));
-			foreach (var field in script.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
-				Say("    " + field.Name + " = " + Value(field.GetValue(script)));
+		foreach (var component in go.GetComponents<Component>().Where(c => !(c is Transform))) {
+			Say("  " + component.GetType().Name + (component is Behaviour && !((Behaviour)component).enabled ? " (disabled)" : ""));
+			foreach (var field in Fields(component))
+				Say("    " + field.Name + " = " + Value(field.GetValue(component), !(component is MonoBehaviour)));
 		}
 	}
 
-	static string Value (object value)
+	// A script's public fields; an engine component's (or material's) every field that the stand-in
+	// keeps, private ones too (materials, points, playing), but not what Behaviour, Component and
+	// Object hold.
+	static IEnumerable<FieldInfo> Fields (UnityEngine.Object target)
 	{
+		if (target is MonoBehaviour)
+			return target.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance);
+		var fields = new List<FieldInfo>();
+		for (var type = target.GetType(); type != typeof(Behaviour) && type != typeof(Component) && type != typeof(UnityEngine.Object); type = type.BaseType)
+			fields.InsertRange(0, type.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly).Where(f => !f.IsDefined(typeof(NonSerializedAttribute), false)));
+		return fields;
+	}
+
+	// An object by its name; an engine component's material with its state too.
+	static string Value (object value, bool engine = false)
+	{
+		var material = value as Material;
+		if (engine && material)
+			return material.name + " (" + string.Join(", ", Fields(material).Select(f => f.Name + " = " + Value(f.GetValue(material)))) + ")";
 		if (value is UnityEngine.Object)
 			return (UnityEngine.Object)value ? ((UnityEngine.Object)value).name : "null";
 		if (value is Array)
-			return "[" + ((Array)value).Length + "]";
+			return "[" + string.Join(", ", ((Array)value).Cast<object>().Select(v => Value(v, engine))) + "]";
+		var map = value as System.Collections.IDictionary;
+		if (map != null)
+			return "{" + string.Join(", ", map.Keys.Cast<object>().Select(k => k + ": " + Value(map[k]))) + "}";
+		if (value is UIRect.AnchorPoint)
+			return Value(((UIRect.AnchorPoint)value).absolute);
 		return value == null ? "null" : Convert.ToString(value, CultureInfo.InvariantCulture);
 	}
 

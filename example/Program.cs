@@ -10,7 +10,7 @@ static class Program
 			UnityEngine.Host.PersistentDataPath = args[0];
 		var player = new Player();
 		player.Boot();
-		Console.WriteLine("Commands: frames N | click NAME | tap NAME | tap X Y | drag NAME X Y | release NAME | send NAME METHOD [ARG] | pref KEY VALUE | show [NAME]");
+		Console.WriteLine("Commands: frames N | click NAME | tap NAME | tap X Y | drag NAME X Y | release NAME | send NAME METHOD [ARG] | axis NAME VALUE | pref KEY VALUE | show [NAME]");
 		string line;
 		while (!UnityEngine.Host.QuitRequested && (line = Console.ReadLine()) != null)
 			player.Execute(line);

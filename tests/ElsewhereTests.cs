@@ -72,7 +72,7 @@ public class ElsewhereTests : PlayerTest
 		var start = bus.localPosition;
 		var volcano = Get<ParticleSystem>("Volcano");
 		var playing = new HashSet<bool>();
-		Host.SetAxis("Horizontal", 1);
+		Run("axis Horizontal 1");
 		for (int i = 0; i < 60; i++) {
 			Run("frames 50");
 			playing.Add(volcano.isPlaying);
