@@ -13,11 +13,11 @@ public static partial class Scenes
 	static void RegisterResources ()
 	{
 		foreach (var sky in new[] { "Skies/Day1", "Skies/Day2", "Skies/Dusk1", "Skies/Dusk2", "Skies/Night1" }) {
-			Host.RegisterResource(sky, Host.CreatePrefab(sky.Substring(6)));
+			Host.RegisterResource(sky, SkyPrefab(sky.Substring(6)));
 			Host.RegisterResource(sky + "Sky", Asset<Material>(sky.Substring(6) + "Sky"));
 		}
-		Host.RegisterResource("Skies/Storm", Host.CreatePrefab("Storm"));
-		Host.RegisterResource("Skies/Fog", Host.CreatePrefab("Fog"));
+		Host.RegisterResource("Skies/Storm", SkyPrefab("Storm"));
+		Host.RegisterResource("Skies/Fog", SkyPrefab("Fog"));
 		Host.RegisterResource("Skyboxes/Storm", Asset<Material>("StormSkybox"));
 		Host.RegisterResource("Skyboxes/Lightning", Asset<Material>("LightningSkybox"));
 		Host.RegisterResource("Sounds/CloseThunder1", Asset<AudioClip>("CloseThunder1"));
@@ -31,6 +31,15 @@ public static partial class Scenes
 		foreach (var name in Locks.planeNames)
 			if (name != null && Resources.Load(name) == null)
 				Host.RegisterResource(name, PlanePrefab(name));
+	}
+
+	/// <summary>A sky: its dome as a blank child, hidden by HideInMap while the map shows.</summary>
+	static GameObject SkyPrefab (string name)
+	{
+		var sky = Host.CreatePrefab(name);
+		sky.AddComponent<HideInMap>();
+		Make(name + "Dome", sky);
+		return sky;
 	}
 
 	static T Asset<T> (string name) where T : Object, new()

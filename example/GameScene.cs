@@ -209,6 +209,12 @@ public static partial class Scenes
 		var colors = resume.gameObject.AddComponent<ColorChangeHandler>();
 		colors.normalBack = Make("ResumeNormal", resume.gameObject);
 		colors.pressedBack = Make("ResumePressed", resume.gameObject, false);
+		foreach (var (trigger, method) in new[] { (UIButtonMessage.Trigger.OnPress, "Pressed"), (UIButtonMessage.Trigger.OnRelease, "Released") }) {
+			var message = resume.gameObject.AddComponent<UIButtonMessage>();
+			message.target = resume.gameObject;
+			message.trigger = trigger;
+			message.functionName = method;
+		}
 		Button("MainMenu", pause.pauseMenu, pause.gameObject, "MainMenuPressed");
 		Button("Exit", pause.pauseMenu, pause.gameObject, "ExitPressed");
 		pause.buttonExitGame = Make("ExitGame");
@@ -233,6 +239,8 @@ public static partial class Scenes
 		Button("MissionFailedOk", helps.missionFailed, helps.gameObject, "gameOverMapClosePressed");
 		helps.mapBackiPhone = Button("MapBack", mapUI, helps.gameObject, "HideMap").gameObject;
 		helps.mapBackiPad = Button("MapBackTablet", mapUI, helps.gameObject, "HideMap").gameObject;
+		helps.mapBackiPhone.SetActive(false);
+		helps.mapBackiPad.SetActive(false);
 		helps.distanceLabel = settings.distanceTablet.gameObject;
 		helps.warpButtons = warp;
 		helps.buttonCamera = cameraButton.gameObject;
@@ -253,7 +261,8 @@ public static partial class Scenes
 
 		// Weather: clouds over the terrain island, storm clouds, fog banks, lightning and rain.
 		storm.settings = settings;
-		storm.cloudsParent = Make("Clouds").transform;
+		storm.cloudsParent = Make("Clouds", world).transform;
+		storm.distantLightningOn = true;
 		storm.cloudXMin = storm.fogXMin = 4500;
 		storm.cloudXMax = storm.fogXMax = 7500;
 		storm.cloudZMin = storm.fogZMin = -3000;

@@ -72,6 +72,11 @@ public class Player
 		var button = Find(name).GetComponent<UIButton>();
 		if (button == null || !button.gameObject.activeInHierarchy)
 			throw new PlayerException(name + " is not a button on the screen");
+		// As NGUI does, the button is pressed and released before its click.
+		if (button.isEnabled) {
+			button.gameObject.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+			button.gameObject.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+		}
 		button.Click();
 		Settle();
 	}

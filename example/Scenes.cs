@@ -9,6 +9,9 @@ public static partial class Scenes
 	public static void Register ()
 	{
 		Host.QualityNames = new[] { "Lowest", "Low", "Medium", "iOSHigh", "AndroidHigh" };
+		// The project's script execution order: Settings after the others, so that the flight
+		// scene's scripts have started when its Start sends them SwitchPlane.
+		Host.SetExecutionOrder(typeof(Settings), 100);
 		Host.RegisterScene("Start", Start);
 		Host.RegisterScene("MenuMain", MenuMain);
 		Host.RegisterScene("MenuEnvironment", MenuEnvironment);

@@ -104,6 +104,9 @@ public class ElsewhereTests : PlayerTest
 		Run("tap PauseButton", "send Resume Pressed");
 		Assert.True(Active("ResumePressed"));
 		Assert.False(Active("ResumeNormal"));
+		Run("click Resume", "tap PauseButton");
+		Assert.False(Active("ResumePressed"));
+		Assert.True(Active("ResumeNormal"));
 		var back = Get<GUITexture>("BackToMenu");
 		var color = back.color;
 		Run("drag BackToMenu 0 0", "frames 1");

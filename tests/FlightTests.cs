@@ -30,6 +30,7 @@ public class FlightTests : PlayerTest
 		}
 		Fly("day", "MD500");
 		Assert.Equal(Player.Find("Airport2Helipad").transform.position, PlaneTransform.position);
+		Assert.Equal("Airport1Helipad", Get<MissionScript>("LargeMission").destination.name);
 	}
 
 	[Fact]
@@ -235,10 +236,13 @@ public class FlightTests : PlayerTest
 	{
 		Run("pref optionwarp 4x");
 		Fly();
+		var cloud = Player.Find("Cloud(Clone)").transform;
+		var cloudZ = cloud.position.z;
 		TakeOff();
 		Run("tap Warp1x", "frames 800");
 		var settings = Get<Settings>("Settings");
 		Assert.True(Player.Find("World").transform.position.z <= -10000);
+		Assert.Equal(cloudZ + Player.Find("World").transform.position.z, cloud.position.z, 1);
 		Assert.InRange(PlaneTransform.position.z, -10000, 10000);
 		Assert.Equal(-2000 + Player.Find("World").transform.position.z, Player.Find("Map").transform.position.z, 1);
 		var ring = settings.pathLocs.Length;

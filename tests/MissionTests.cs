@@ -144,6 +144,9 @@ public class MissionTests : PlayerTest
 		Run("frames 100", "tap MapButton", "frames 1");
 		Assert.True(Active("Map"));
 		Assert.Equal(0, Time.timeScale);
+		var dome = Get<Settings>("Settings").sky.transform.Cast<Transform>().Single().gameObject;
+		Assert.False(dome.activeSelf);
+		Assert.False(Active("MapBackTablet"));
 		Assert.False(Get<Game>("Game").hudActive);
 		var map = Get<MapCamera>("Map");
 		Assert.True(map.arrowLine.drawn);
@@ -153,6 +156,8 @@ public class MissionTests : PlayerTest
 		Assert.False(Active("Map"));
 		Assert.Equal(1, Time.timeScale);
 		Assert.True(Get<Game>("Game").hudActive);
+		Assert.True(dome.activeSelf);
+		Assert.DoesNotContain(Log, l => l.Contains("has no receiver"));
 	}
 
 	[Fact]
@@ -173,9 +178,14 @@ public class MissionTests : PlayerTest
 		}
 		Assert.True(flashed);
 		Assert.NotEqual(ambient, RenderSettings.ambientLight.r);
+		var thunder = Plane.GetComponent<AudioSource>();
+		Assert.Equal("CloseThunder1", Kept<AudioClip>(thunder, "oneShot").name);
 		Run("frames 100");
 		Assert.Equal(settings.stormySkybox, settings.currentSkybox);
 		Assert.Equal(ambient, RenderSettings.ambientLight.r);
+		for (int i = 0; i < 3000 && Kept<AudioClip>(thunder, "oneShot").name != "DistantThunder1"; i++)
+			Run("frames 1");
+		Assert.Equal("DistantThunder1", Kept<AudioClip>(thunder, "oneShot").name);
 	}
 
 	[Fact]

@@ -1,6 +1,7 @@
 // Stand-in for the AdMob plug-in (the ad service): a plain stand-in, not rebuilt. It prints each
-// call; a banner shown by createBanner raises receivedAdEvent and reports its height until hidden;
-// an interstitial is ready once requested and used up when displayed.
+// call; a banner asked for by createBanner loads on a later frame (its manager object, made on
+// first use, answers then) and raises receivedAdEvent, and reports its height from then until
+// hidden; an interstitial is ready once requested and used up when displayed.
 using UnityEngine;
 
 public enum AdMobAndroidAd { smartBanner }
@@ -8,13 +9,12 @@ public enum AdMobAndroidAd { smartBanner }
 public enum AdMobAdPlacement { TopCenter }
 
 public static class AdMobAndroid {
-	static bool bannerShown, bannerHidden, interstitialReady;
+	static bool bannerHidden, interstitialReady;
 
 	public static void createBanner (string adUnitId, AdMobAndroidAd type, AdMobAdPlacement placement) {
 		Debug.Log("AdMob: createBanner " + adUnitId + " " + type + " " + placement);
-		bannerShown = true;
 		bannerHidden = false;
-		AdMobAndroidManager.RaiseReceivedAd();
+		AdMobAndroidManager.LoadBanner();
 	}
 
 	public static void hideBanner (bool shouldHide) {
@@ -24,7 +24,7 @@ public static class AdMobAndroid {
 
 	// Height in pixels of the banner on screen, 0 when none is showing.
 	public static float getAdViewHeight () {
-		float height = bannerShown && !bannerHidden ? Mathf.Round(Screen.height * 0.1f) : 0f;
+		float height = AdMobAndroidManager.bannerLoaded && !bannerHidden ? Mathf.Round(Screen.height * 0.1f) : 0f;
 		Debug.Log("AdMob: getAdViewHeight " + height);
 		return height;
 	}
@@ -45,10 +45,25 @@ public static class AdMobAndroid {
 	}
 }
 
-public static class AdMobAndroidManager {
+public class AdMobAndroidManager : MonoBehaviour {
 	public static event System.Action receivedAdEvent;
+	internal static bool bannerLoaded;
+	static AdMobAndroidManager manager;
 
-	internal static void RaiseReceivedAd () {
+	internal static void LoadBanner () {
+		bannerLoaded = false;
+		if (manager == null) {
+			GameObject go = new GameObject("AdMobAndroidManager");
+			DontDestroyOnLoad(go);
+			manager = go.AddComponent<AdMobAndroidManager>();
+		}
+		manager.enabled = true;
+	}
+
+	// The frame after the request: the banner has loaded.
+	public void Update () {
+		enabled = false;
+		bannerLoaded = true;
 		Debug.Log("AdMob: receivedAdEvent");
 		if (receivedAdEvent != null) receivedAdEvent();
 	}

@@ -1,6 +1,7 @@
 // Stand-in for the NGUI plug-in: the widgets hold their state (label text, anchors, texture, button
 // state and colour, stretch); a click that the host makes on a UIButton sends the message the scene
-// wires to it; a tween component answers the play messages. Nothing is drawn.
+// wires to it, and a UIButtonMessage sends its own on a press or release; a tween component answers
+// the play messages. Nothing is drawn.
 using UnityEngine;
 
 public class UIRect : MonoBehaviour {
@@ -51,6 +52,20 @@ public class UIButton : UIButtonColor {
 		if (!isEnabled || target == null || string.IsNullOrEmpty(functionName)) return;
 		if (argument == null) target.SendMessage(functionName);
 		else target.SendMessage(functionName, argument);
+	}
+}
+
+// What the scene wires to the press or the release of a button: NGUI sends OnPress(true) and
+// OnPress(false) to the object before its click.
+public class UIButtonMessage : MonoBehaviour {
+	public enum Trigger { OnPress, OnRelease }
+
+	public GameObject target;
+	public string functionName = "";
+	public Trigger trigger;
+
+	public void OnPress (bool isPressed) {
+		if (enabled && target != null && isPressed == (trigger == Trigger.OnPress)) target.SendMessage(functionName);
 	}
 }
 

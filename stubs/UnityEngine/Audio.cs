@@ -16,11 +16,12 @@ namespace UnityEngine
 		public float pan;
 		public float panLevel = 1f;
 		bool playing;
+		AudioClip oneShot;	// the clip that PlayOneShot last played
 
 		public bool isPlaying { get { return playing; } }
 		public void Play() { playing = clip != null; }
 		public void Stop() { playing = false; }
-		public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
+		public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { oneShot = clip; }
 
 		// Enabling plays a playOnAwake source; disabling stops it.
 		internal override void EnableChanged(bool on)

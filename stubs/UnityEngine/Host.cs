@@ -13,6 +13,10 @@ namespace UnityEngine
 		// A GameObject outside the scene (a prefab): no messages, Find does not see it, nor anything under it.
 		public static GameObject CreatePrefab(string name) { return new GameObject(name) { prefab = true }; }
 
+		// The project's script execution order: Start and the updates of a script type with a lower
+		// number run first; unset is 0.
+		public static void SetExecutionOrder(Type script, int order) { Engine.order[script] = order; }
+
 		public static void LoadScene(string name) { Engine.Load(name); }
 		public static string LoadedLevel { get { return Engine.loadedLevel; } }
 

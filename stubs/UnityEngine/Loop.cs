@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -18,6 +19,7 @@ namespace UnityEngine
 		internal static List<PendingDestroy> destroyQueue = new List<PendingDestroy>();
 		internal static Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		internal static Dictionary<string, Object> resources = new Dictionary<string, Object>();
+		internal static Dictionary<Type, int> order = new Dictionary<Type, int>();
 		internal static HashSet<(Collider body, Collider trigger)> overlaps = new HashSet<(Collider, Collider)>();
 		internal static int deferDepth, frame;
 		internal static string pendingLevel, loadedLevel;
@@ -190,12 +192,15 @@ namespace UnityEngine
 			coroutines.RemoveAll(c => c.done);
 		}
 
+		// Every object's scripts in the host's script execution order (0 where unset), object order
+		// among equals; the callers check that each is live when its turn comes.
 		static IEnumerable<MonoBehaviour> Scripts()
 		{
+			var list = new List<MonoBehaviour>();
 			foreach (var go in objects.ToArray())
-				if (go.Live)
-					foreach (var c in go.components.ToArray())
-						if (c is MonoBehaviour mb) yield return mb;
+				foreach (var c in go.components.ToArray())
+					if (c is MonoBehaviour mb) list.Add(mb);
+			return list.OrderBy(mb => order.TryGetValue(mb.GetType(), out var o) ? o : 0);
 		}
 
 		static void RunStarts()
@@ -203,7 +208,7 @@ namespace UnityEngine
 			for (int pass = 0; pass < 100; pass++)
 			{
 				var todo = new List<MonoBehaviour>();
-				foreach (var mb in Scripts()) if (mb.awoken && !mb.started && !mb.pending && mb.enabled) todo.Add(mb);
+				foreach (var mb in Scripts()) if (mb.awoken && !mb.started && !mb.pending && mb.enabled && mb.go.Live) todo.Add(mb);
 				if (todo.Count == 0) return;
 				foreach (var mb in todo)
 				{
@@ -358,7 +363,7 @@ namespace UnityEngine
 			try { foreach (var go in objects.ToArray()) if (!go.destroyed && go.transform.par == null) DestroyNow(go); }
 			finally { resetting = false; }
 			objects.Clear(); pending.Clear(); coroutines.Clear(); destroyQueue.Clear(); overlaps.Clear();
-			scenes.Clear(); resources.Clear();
+			scenes.Clear(); resources.Clear(); order.Clear();
 			deferDepth = frame = 0;
 			pendingLevel = loadedLevel = null;
 			quit = inFixed = false;

@@ -115,6 +115,7 @@ namespace UnityEngine
 
 		public void SendMessage(string methodName) { Engine.Send(this, methodName, null, false, true); }
 		public void SendMessage(string methodName, object value) { Engine.Send(this, methodName, value, true, true); }
+		public void SendMessage(string methodName, object value, SendMessageOptions options) { Engine.Send(this, methodName, value, true, options == SendMessageOptions.RequireReceiver); }
 
 		public static GameObject Find(string name)
 		{
@@ -188,6 +189,8 @@ namespace UnityEngine
 	}
 
 	public enum Space { World = 0, Self = 1 }
+
+	public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
 
 	public sealed class Transform : Component, IEnumerable
 	{
