@@ -192,14 +192,15 @@ namespace UnityEngine
 			coroutines.RemoveAll(c => c.done);
 		}
 
-		// Every object's scripts in the host's script execution order (0 where unset), object order
-		// among equals; the callers check that each is live when its turn comes.
+		// Every live object's scripts in the host's script execution order (0 where unset), object
+		// order among equals; the callers check again that each is live when its turn comes.
 		static IEnumerable<MonoBehaviour> Scripts()
 		{
 			var list = new List<MonoBehaviour>();
 			foreach (var go in objects.ToArray())
-				foreach (var c in go.components.ToArray())
-					if (c is MonoBehaviour mb) list.Add(mb);
+				if (go.Live)
+					foreach (var c in go.components.ToArray())
+						if (c is MonoBehaviour mb) list.Add(mb);
 			return list.OrderBy(mb => order.TryGetValue(mb.GetType(), out var o) ? o : 0);
 		}
 
@@ -208,7 +209,7 @@ namespace UnityEngine
 			for (int pass = 0; pass < 100; pass++)
 			{
 				var todo = new List<MonoBehaviour>();
-				foreach (var mb in Scripts()) if (mb.awoken && !mb.started && !mb.pending && mb.enabled && mb.go.Live) todo.Add(mb);
+				foreach (var mb in Scripts()) if (mb.awoken && !mb.started && !mb.pending && mb.enabled) todo.Add(mb);
 				if (todo.Count == 0) return;
 				foreach (var mb in todo)
 				{
