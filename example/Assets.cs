@@ -53,8 +53,12 @@ public static partial class Scenes
 		var plane = Host.CreatePrefab(name);
 		var movement = plane.AddComponent<PlaneMovement>();
 		movement.seaplane = System.Array.IndexOf(flyingBoats, name) >= 0;
-		if (movement.seaplane)
+		if (movement.seaplane) {
 			movement.planeType = large ? PlaneType.LargeSeaplane : PlaneType.SmallSeaplane;
+			movement.waterSplash = Make("WaterSplash", plane).AddComponent<ParticleSystem>();
+			movement.waterSplash2 = Make("WaterSplash2", plane).AddComponent<ParticleSystem>();
+			movement.waterSplash3 = Make("WaterSplash3", plane).AddComponent<ParticleSystem>();
+		}
 		else if (System.Array.IndexOf(largeJets, name) >= 0)
 			movement.planeType = PlaneType.LargeJet;
 		else if (System.Array.IndexOf(smallJets, name) >= 0)

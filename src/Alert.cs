@@ -85,6 +85,7 @@ public class Alert : MonoBehaviour {
         SetEnabled(restoreSuccessBackground, false);
         SetEnabled(restoreFailedBackground, false);
         SetEnabled(restoreWaitBackground, false);
+        SetEnabled(boostBackground, false);
 
         // These branches use their textures without null checks, so each active pop-up needs all
         // of its own textures assigned.

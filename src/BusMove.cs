@@ -44,17 +44,17 @@ public class BusMove : MonoBehaviour {
 	public float delayMax = 2;
 	
 	public void Start() {
-		// Any pathNum other than 1 uses path2.
-		if(pathNum==1) path=path1;
-		else path=path2;
+		// Any pathNum other than 1 uses path2. Each bus reverses its own copy.
+		if(pathNum==1) path=(Vector3[])path1.Clone();
+		else path=(Vector3[])path2.Clone();
 			
 		loopAgain();
 	}
 	
 	public void loopAgain()
     {
-		// Reverses the shared static array in place; both buses on the same path share this array,
-		// so one bus's reverse changes the other's route.
+		// Reverses this bus's copy of the path in place, so buses on the same path keep their own
+		// routes.
 		if(Random.value >= 0.5f)System.Array.Reverse(path);
 		
 		// Each lap takes a random 6–12 seconds after a 0–2 second delay by default, then calls

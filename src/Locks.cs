@@ -40,7 +40,7 @@ public class Locks : MonoBehaviour
 	public static String FullgameSKU = "com.ixranor.airplaneflyhawaii.game";
 
 	[NonSerialized]
-	public static String[] languages = new String[] { "English (United States)", "German", "Italian", "French", "Portuguese (Brazii)", "Chinese (Simplified)", "Spanish", "Russian (Russia)", "Korean", "Japanese", };
+	public static String[] languages = new String[] { "English (United States)", "German", "Italian", "French", "Portuguese (Brazil)", "Chinese (Simplified)", "Spanish", "Russian (Russia)", "Korean", "Japanese", };
 
 	[NonSerialized]
 	public static String[] PlaneSKUs;

@@ -216,8 +216,9 @@ public class MapCamera : MonoBehaviour
 		mapIconDestination.SetActive(true);
 
 		fog = RenderSettings.fog;
-		// Fog density is only saved when it is overridden. In the other branch fog is turned off,
-		// and OnDisable restores the flag from the saved copy.
+		fogDensity = RenderSettings.fogDensity;
+		// Fog and its density are saved first, and OnDisable restores both. In the last branch
+		// fog is turned off.
 		if (fog) {
 			if (PlayerPrefs.GetString("optionenvironment", "day").Equals("fog")) {
 				fogDensity = RenderSettings.fogDensity;

@@ -28,6 +28,7 @@ public class MissionScript : MonoBehaviour
 			destination = GameObject.Find("Airport" + Game.destinationAirport + "Helipad");
 			destination2 = GameObject.Find("Airport" + Game.destinationAirport + "Helipad");
 		}
+		else Start();
 	} 
 	
 	//********************************************

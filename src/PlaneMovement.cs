@@ -815,7 +815,8 @@ public class PlaneMovement : MonoBehaviour {
 				}
 				else setGrounded(false);
 				if (airLand && waterSplash) { if (!waterSplash.isStopped) waterSplash.Stop(); }
-				if (airLand && waterSplash2) { if (!waterSplash.isStopped) waterSplash2.Stop(); }
+				if (airLand && waterSplash2) { if (!waterSplash2.isStopped) waterSplash2.Stop(); }
+				if (airLand && waterSplash3) { if (!waterSplash3.isStopped) waterSplash3.Stop(); }
 			}
 
 			var maxRaycast = 100.0f;
@@ -1055,10 +1056,9 @@ public class PlaneMovement : MonoBehaviour {
 			if (settings.helpsOn && settings.helps.showDestinationDir && !grounded && destination != null) {
 				var dstn = destination.transform.position - transform.position;
 				var dirToDestination = Quaternion.LookRotation(dstn);
-				// This compares raw yaw angles without wrap-around, so headings on either side of
-				// 0/360 do not count as lined up. After 8 seconds within 20 degrees, the
+				// The yaw difference wraps around 0/360. After 8 seconds within 20 degrees, the
 				// steady-flying help fires.
-				var modifier = Mathf.Abs(transform.rotation.eulerAngles.y - dirToDestination.eulerAngles.y);
+				var modifier = Mathf.Abs(Mathf.DeltaAngle(transform.rotation.eulerAngles.y, dirToDestination.eulerAngles.y));
 				if (modifier <= 20) {
 					if (directionLinedUpStartTime == 0) directionLinedUpStartTime = Time.timeSinceLevelLoad;
 					else if (Time.timeSinceLevelLoad - directionLinedUpStartTime > 8) settings.helps.FlyingSteady();

@@ -32,7 +32,10 @@ public class SetQualityLevel : MonoBehaviour
 		else if (qualityName.Equals("Medium"))
 			quality = Quality.Medium;
 		else if (qualityName.Equals("iOSHigh") || qualityName.Equals("Highest"))
+		{
+			qualityName = "iOSHigh";
 			quality = Quality.iOSHigh;
+		}
 		else
 		{
 			qualityName = "AndroidHigh";

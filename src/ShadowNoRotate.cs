@@ -12,9 +12,9 @@ public class ShadowNoRotate : MonoBehaviour{
 		// captured before being detached.
 		plane = transform.parent;
 		planeMovement = (PlaneMovement)transform.parent.gameObject.GetComponent(typeof(PlaneMovement));
-		// The offset is taken in the parent's space while still attached and is then re-added in
-		// world space every step.
-		position = transform.localPosition;
+		// The offset is taken in world space while still attached and is then re-added every
+		// step, so the shadow stays where it was placed.
+		position = transform.position - plane.position;
 		transform.parent = null;
 	}	
 	

@@ -99,8 +99,13 @@ public class ElsewhereTests : PlayerTest
 		Assert.Equal((Player.Find("FollowCamera").transform.eulerAngles.y + 90) % 360, Player.Find("Billboard").transform.eulerAngles.y, 1);
 		Run("send Rainbow New");
 		Assert.Equal(new Vector3(0, 6, 5), Kept<Vector3[]>(Get<LineRenderer>("Rainbow"), "positions")[1]);
+		Get<Alert>("Alert").boost = true;
 		Run("send Alert Setup");
 		Assert.Equal(new Rect(0, 0, 1280, 720), Get<GUITexture>("AlertBackground").pixelInset);
+		Assert.True(Get<GUITexture>("BoostBackground").enabled);
+		Get<Alert>("Alert").boost = false;
+		Run("send Alert Setup");
+		Assert.False(Get<GUITexture>("BoostBackground").enabled);
 		Run("tap PauseButton", "send Resume Pressed");
 		Assert.True(Active("ResumePressed"));
 		Assert.False(Active("ResumeNormal"));

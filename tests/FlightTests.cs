@@ -131,6 +131,10 @@ public class FlightTests : PlayerTest
 		Assert.True(Plane.grounded);
 		Assert.False(Plane.crashed);
 		Assert.True(Active("Buoys"));
+		Plane.waterSplash = null;
+		TakeOff();
+		Assert.False(Plane.grounded);
+		Assert.DoesNotContain(Log, l => l.Contains("NullReferenceException"));
 		Run("send Pause MainMenuPressed");
 		Fly("day", "F16");
 		Assert.False(Active("Buoys"));

@@ -16,6 +16,9 @@ public class MenuTests : PlayerTest
 		Assert.Equal(Quality.Low, Locks.quality);
 		Assert.Equal(1, QualitySettings.GetQualityLevel());
 		Assert.Equal("MenuMain", Host.LoadedLevel);
+		Run("pref optionquality Highest");
+		Restart();
+		Assert.Equal(System.Array.IndexOf(QualitySettings.names, "iOSHigh"), QualitySettings.GetQualityLevel());
 	}
 
 	[Fact]

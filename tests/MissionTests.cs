@@ -134,6 +134,7 @@ public class MissionTests : PlayerTest
 	{
 		Fly();
 		TakeOff();
+		var density = RenderSettings.fogDensity;
 		Run("frames 100", "tap MapButton", "frames 1");
 		Assert.True(Active("Map"));
 		Assert.Equal(0, Time.timeScale);
@@ -147,6 +148,7 @@ public class MissionTests : PlayerTest
 		Assert.Equal(map.guiCam.ViewportToWorldPoint(map.camera.WorldToViewportPoint(PlaneTransform.position)).x, Player.Find("MapIconPlane").transform.position.x, 3);
 		Run("click MapBack");
 		Assert.False(Active("Map"));
+		Assert.Equal(density, RenderSettings.fogDensity);
 		Assert.Equal(1, Time.timeScale);
 		Assert.True(Get<Game>("Game").hudActive);
 		Assert.True(dome.activeSelf);
