@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine;
 /*
 ATTACH TO:  GUIText HUD Object
 AFFECTS:    -

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using UnityScript.Lang;
 [Serializable]
 public class WingCameraScript : MonoBehaviour {
 	public  float  xDist  = 25;

@@ -499,9 +499,3 @@ namespace UnityEngine
 		}
 	}
 }
-
-namespace UnityScript.Lang
-{
-	// UnityScript's runtime namespace, imported by some scripts; only its name is needed.
-	internal static class Marker { }
-}
