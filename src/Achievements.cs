@@ -9,8 +9,7 @@ public class Achievements : MonoBehaviour {
 	
 	// Use this for initialization
 	public void Start () {
-		float factor = 1;		
-		factor = Screen.height + Screen.width;
+		float factor = Screen.height + Screen.width;
 		factor /= 2;
 		// Scale unit is a tenth of the mean screen side; on 1920x1080 it is 150 pixels, so the
 		// logo is 900 by 210.

@@ -33,9 +33,7 @@ public class Alert : MonoBehaviour {
     /// Shared layout unit, a tenth of the mean screen side; 1280x720 gives 100 pixels.
     /// </summary>
     public virtual float GetFactor(){
-		float factor = 1;
-		
-		factor = Screen.height + Screen.width;
+		float factor = Screen.height + Screen.width;
 		factor /= 2;
 		factor *= 0.1f;
 		return factor;

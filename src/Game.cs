@@ -55,7 +55,7 @@ public class Game : MonoBehaviour
 		landingWaitEndTime = Time.timeSinceLevelLoad + 6;
         autoLanded = true;
         // Auto landing cuts the reward, e.g. 100 with modifier 0.5 pays 50.
-        missionReward = (int)( (float)missionReward * autoLandRewardModifier );
+        missionReward = (int)( missionReward * autoLandRewardModifier );
         
         
         PlaneMovement plane = (PlaneMovement)( settings.target.GetComponent(typeof(PlaneMovement)) );

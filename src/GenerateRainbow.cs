@@ -9,7 +9,7 @@ public class GenerateRainbow : MonoBehaviour {
 	public  bool  curveTypeA  ;
 	public virtual  void  New (){
 		var  curveIsA  = true;
-		var  lr  = ((LineRenderer)(GetComponent(typeof(LineRenderer))));
+		var  lr  = (LineRenderer)GetComponent(typeof(LineRenderer));
 		lr.SetVertexCount(segments);
 		for(float  i = 0f ; i < segments ; i+=1){
 			// curveIsA is always true, so this only tests curveTypeA; i=3 gives y=3*ySpacing,

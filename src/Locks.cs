@@ -163,7 +163,6 @@ public class Locks : MonoBehaviour
 			helicopter = new bool[numPlanes];
 			
 			int i = 0;
-			i = 0;
 			planeNames [i] = "Cessna182S";
 			planeTransKey [i] = "Cessna";
 			planeValue [i] = 1;
@@ -420,7 +419,7 @@ public class Locks : MonoBehaviour
 			envCoinCost [2] = 100000;
 			envCoinCost [3] = 150000;
 			
-			planeCoinCost = new int[100];
+			planeCoinCost = new int[numPlanes];
 			planeCoinCost [2] = 150000;
 			planeCoinCost [3] = 200000;
 			planeCoinCost [4] = 130000;
@@ -1128,8 +1127,7 @@ public class Locks : MonoBehaviour
 	}
 	
 	public static float AdHeight (Camera cam, Transform relativeTo) {
-		float adHeight = 0;
-		adHeight = AdMobAndroid.getAdViewHeight();
+		float adHeight = AdMobAndroid.getAdViewHeight();
 		
 		var zeroPos = relativeTo.InverseTransformPoint(cam.ScreenToWorldPoint(new Vector3(0,0,0)));
 		var adGroupScreenSize = new Vector2(Mathf.Abs(zeroPos.x)*2, Mathf.Abs(zeroPos.y)*2);

@@ -122,7 +122,7 @@ public class MapCamera : MonoBehaviour
 			// stays open; OnEnable clears it again.
 			lineComputed = true;
 
-			var planePosition = (camera.WorldToViewportPoint(settings.target.position));
+			var planePosition = camera.WorldToViewportPoint(settings.target.position);
 			var takeoffPosition = camera.WorldToViewportPoint(takeoffAirport.position);
 			var destinationPosition = camera.WorldToViewportPoint(destinationAirport.position);
 
@@ -140,11 +140,10 @@ public class MapCamera : MonoBehaviour
 				// The two-point line is reshaped into four points: the plane, then three points at
 				// 88%, 90% and 92% of the way to the destination. The three segments get full,
 				// quarter and 1-pixel widths, which form the arrowhead.
-				Vector2 origin = arrowLine.GetPoint01((0f));
-				Vector2 origin1 = origin;
-				Vector2 origin2 = arrowLine.GetPoint01((0.88f));
-				Vector2 origin3 = arrowLine.GetPoint01((0.90f));
-				Vector2 origin4 = arrowLine.GetPoint01((0.92f));
+				Vector2 origin1 = arrowLine.GetPoint01(0f);
+				Vector2 origin2 = arrowLine.GetPoint01(0.88f);
+				Vector2 origin3 = arrowLine.GetPoint01(0.90f);
+				Vector2 origin4 = arrowLine.GetPoint01(0.92f);
 				
 				this.arrowLine.Resize(new Vector2[] {
 					origin1,
@@ -154,8 +153,8 @@ public class MapCamera : MonoBehaviour
 				});
 				
 				float[] widths = {
-					(arrowLine.lineWidth), 
-					(arrowLine.lineWidth*0.25f), 
+					arrowLine.lineWidth, 
+					arrowLine.lineWidth*0.25f, 
 					1
 				};
 				
@@ -186,7 +185,7 @@ public class MapCamera : MonoBehaviour
 					if (x >= settings.pathLocs.Length)
 						x = 0;
 					
-					var temp = (camera.WorldToViewportPoint(settings.pathLocs[x++]));
+					var temp = camera.WorldToViewportPoint(settings.pathLocs[x++]);
 					points1[i] = new Vector2(Screen.width * temp.x, Screen.height * temp.y);
 				}
 

@@ -180,12 +180,12 @@ public partial class MenuPlane : MonoBehaviour
         page1Button.SendMessage( "ResetToBeginning");
         page1Button.SendMessage( "PlayForward");
         ((UIButton)page1Button.GetComponent(typeof(UIButton))).isEnabled = false;
-        ((UIButtonColor)((UIButton)page1Button.GetComponent(typeof(UIButton)))).defaultColor = buttonLabelInactiveColor;
+        ((UIButton)page1Button.GetComponent(typeof(UIButton))).defaultColor = buttonLabelInactiveColor;
 
         page2Button.SendMessage( "ResetToBeginning");
         page2Button.SendMessage( "PlayReverse");
         ((UIButton)page2Button.GetComponent(typeof(UIButton))).isEnabled = true;
-        ((UIButtonColor)((UIButton)page2Button.GetComponent(typeof(UIButton)))).defaultColor = buttonLabelActiveColor;
+        ((UIButton)page2Button.GetComponent(typeof(UIButton))).defaultColor = buttonLabelActiveColor;
     }
 
     public void Page2Button () { 
@@ -196,12 +196,12 @@ public partial class MenuPlane : MonoBehaviour
         page2Button.SendMessage( "ResetToBeginning");
         page2Button.SendMessage( "PlayForward");
         ((UIButton)page2Button.GetComponent(typeof(UIButton))).isEnabled = false;
-        ((UIButtonColor)((UIButton)page2Button.GetComponent(typeof(UIButton)))).defaultColor = buttonLabelInactiveColor;
+        ((UIButton)page2Button.GetComponent(typeof(UIButton))).defaultColor = buttonLabelInactiveColor;
 
         page1Button.SendMessage( "ResetToBeginning");
         page1Button.SendMessage( "PlayReverse");
         ((UIButton)page1Button.GetComponent(typeof(UIButton))).isEnabled = true;
-        ((UIButtonColor)((UIButton)page1Button.GetComponent(typeof(UIButton)))).defaultColor = buttonLabelActiveColor;
+        ((UIButton)page1Button.GetComponent(typeof(UIButton))).defaultColor = buttonLabelActiveColor;
     }
 
 }

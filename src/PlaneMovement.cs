@@ -589,10 +589,10 @@ public class PlaneMovement : MonoBehaviour {
 			// rotationz above 180 is a bank in the other direction; 360 - z gives its size. The
 			// stick may add bank only inside the limit, or push back toward level once the limit
 			// is passed. Otherwise stopped stays false and no roll input is applied.
-			if ((rotationz > maxRotationTemp && rotationz < 180)) {
+			if (rotationz > maxRotationTemp && rotationz < 180) {
 				if (rightleftmod > 0) stopped = true;
 			}
-			else if ((rotationz < 360 - maxRotationTemp && rotationz > 180)) {
+			else if (rotationz < 360 - maxRotationTemp && rotationz > 180) {
 				if (rightleftmod < 0) stopped = true;
 			}
 			else stopped = true;
@@ -856,8 +856,7 @@ public class PlaneMovement : MonoBehaviour {
 				}
 				else {
 					if (airLand) {
-						var emptyRaycast = new RaycastHit();
-						testRaycast = emptyRaycast;
+						testRaycast = new RaycastHit();
 						var position = transform.position;
 						var runwayHit = false;
 						// When flying, only the gear-height distance under the plane is probed.
@@ -1125,9 +1124,8 @@ public class PlaneMovement : MonoBehaviour {
         // The plane object is deactivated before the explosions are placed, so FixedUpdate stops
         // running for it.
         gameObject.SetActive(false);
-		GameObject expls = explosion;
-		expls.transform.position = transform.position;
-		expls.SetActive(true);
+		explosion.transform.position = transform.position;
+		explosion.SetActive(true);
 		if (settings.soundOn) {
 			var clip = settings.explosionAudioClip;
 			// A separate object plays the explosion sound, since this object's own AudioSource is
@@ -1139,7 +1137,7 @@ public class PlaneMovement : MonoBehaviour {
             source.loop = false;
             source.playOnAwake = true;
             source.volume = 1;
-            if (expls.name.StartsWith("BigExplosion")) source.pitch = 1;
+            if (explosion.name.StartsWith("BigExplosion")) source.pitch = 1;
             else source.pitch = 1.3f;
             if (blimp) source.pitch = 0.7f;
             source.rolloffMode = AudioRolloffMode.Linear;
@@ -1147,9 +1145,8 @@ public class PlaneMovement : MonoBehaviour {
             source.enabled = true;			
 		}
 		if (explosion2) {
-			GameObject expls2 = explosion2;
-			expls2.transform.position = transform.position;
-			expls2.SetActive(true);
+			explosion2.transform.position = transform.position;
+			explosion2.SetActive(true);
 		}
 	}
 	

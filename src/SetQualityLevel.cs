@@ -8,8 +8,7 @@ public class SetQualityLevel : MonoBehaviour
 
 	public void Start()
 	{
-		var quality = default(Quality);
-		quality = Locks.DeviceFlags();
+		var quality = Locks.DeviceFlags();
 		string qualityName = null;
 		if (quality == Quality.Lowest)
 			qualityName = "Lowest";

@@ -147,13 +147,11 @@ public class StormEffect : MonoBehaviour{
 					cloud.transform.position = new Vector3(Random.Range(cloudXMin,cloudXMax),Random.Range(cloudYMin,cloudYMax),Random.Range(cloudZMin,cloudZMax));
 					cloud.transform.rotation = Quaternion.Euler(Random.Range(-10,10),Random.Range(0,360),Random.Range(-10,10));
 					if(cloud.transform.position.y < cloudYRotMin){
-						var f = 0;
 						var rotation = cloud.transform.rotation;
-						rotation.x = f;
+						rotation.x = 0;
 						cloud.transform.rotation = rotation;
-						f = 0;
 						rotation = cloud.transform.rotation;
-						rotation.z = f;
+						rotation.z = 0;
 						cloud.transform.rotation = rotation;
 					}
 					cloud.transform.parent = cloudsParent;
@@ -177,14 +175,14 @@ public class StormEffect : MonoBehaviour{
 			}
 	
 			if(!optimize){
-				var o = ((GameObject)Instantiate(rainPrefab));
+				var o = (GameObject)Instantiate(rainPrefab);
 				o.SetActive(true);
 				// The rain is parented to the plane, 30 units above and 20 ahead, so it travels
 				// with it.
 				o.transform.parent = settings.target;
 				o.transform.localPosition = new Vector3(0,30,20);
 				o.transform.localRotation = Quaternion.Euler(0,0,0);
-				var rain = ((RainEffect)o.GetComponent("RainEffect"));
+				var rain = (RainEffect)o.GetComponent("RainEffect");
 				rain.planeMovement = (PlaneMovement)settings.target.gameObject.GetComponent(typeof(PlaneMovement));
 			}
 		}
@@ -223,13 +221,11 @@ public class StormEffect : MonoBehaviour{
 					cloud.transform.position = new Vector3(Random.Range(fogXMin,fogXMax),Random.Range(fogYMin,fogYMax),Random.Range(fogZMin,fogZMax));
 					cloud.transform.rotation = Quaternion.Euler(Random.Range(-10,10),Random.Range(0,360),Random.Range(-10,10));
 					if(cloud.transform.position.y < fogYRotMin){
-						var f = 0;
 						var rotation = cloud.transform.rotation;
-						rotation.x = f;
+						rotation.x = 0;
 						cloud.transform.rotation = rotation;
-						f = 0;
 						rotation = cloud.transform.rotation;
-						rotation.z = f;
+						rotation.z = 0;
 						cloud.transform.rotation = rotation;
 					}
 					cloud.transform.parent = cloudsParent;
@@ -343,8 +339,7 @@ public class StormEffect : MonoBehaviour{
 			// the last flash ended.
 			if(!firstStrike && !lightning && Time.timeSinceLevelLoad-lastLightningCheck > lightningFrequency){
 				firstStrike = true;
-				var ddf = lightningPrefabs.Length;
-				var prefab = (GameObject)Instantiate(lightningPrefabs[UnityEngine.Random.Range(0,ddf)]);
+				var prefab = (GameObject)Instantiate(lightningPrefabs[UnityEngine.Random.Range(0,lightningPrefabs.Length)]);
 				// Close strikes land 500 to 4000 units away, closer than distant ones.
 				var dist = UnityEngine.Random.Range(500,4000);
 				var rot = Quaternion.Euler(0,settings.target.rotation.eulerAngles.y+UnityEngine.Random.Range(-80,60),0);
@@ -401,12 +396,9 @@ public class StormEffect : MonoBehaviour{
 					lastLightningCheck = Time.timeSinceLevelLoad;
 					settings.SwitchSkybox(settings.stormySkybox);
 					var ambient = RenderSettings.ambientLight;
-					var diffColorAmb = origAmbientR;
-					ambient.r = diffColorAmb;
-			    	diffColorAmb = origAmbientG;
-			    	ambient.g = diffColorAmb;
-			    	diffColorAmb = origAmbientB;
-			    	ambient.b = diffColorAmb;
+					ambient.r = origAmbientR;
+			    	ambient.g = origAmbientG;
+			    	ambient.b = origAmbientB;
 					RenderSettings.ambientLight = ambient;
 				}
 
@@ -421,12 +413,9 @@ public class StormEffect : MonoBehaviour{
 				settings.SwitchSkybox(settings.stormySkybox);
 				
 				var ambient = RenderSettings.ambientLight;
-				var diffColorAmb = origAmbientR;
-				ambient.r = diffColorAmb;
-		    	diffColorAmb = origAmbientG;
-		    	ambient.g = diffColorAmb;
-		    	diffColorAmb = origAmbientB;
-		    	ambient.b = diffColorAmb;
+				ambient.r = origAmbientR;
+		    	ambient.g = origAmbientG;
+		    	ambient.b = origAmbientB;
 				RenderSettings.ambientLight = ambient;
 			}
 		}

@@ -8,12 +8,10 @@ public class SwitchSkyshop : MonoBehaviour {
 	{
 		if (debug)		print ("useSkyshop="+Settings.useSkyshop);
 		if (Settings.useSkyshop && renderer.sharedMaterials != null) {
-			var mats = new Material[
-				((renderer.sharedMaterials)).Length>0?((renderer.sharedMaterials)).Length:0
-			];
+			var mats = new Material[renderer.sharedMaterials.Length];
 			var change = false;
 		
-			for (var i = 0; i < (((mats))).Length; i++) {
+			for (var i = 0; i < mats.Length; i++) {
 				var  mat  =  renderer.sharedMaterials[i];
 
 				mats[i] = mat;

@@ -7,7 +7,7 @@ public class Title : MonoBehaviour {
 		poke ();
 	}
 	public virtual  void  poke (){
-		var  label  = ((UILabel)(GetComponent(typeof(UILabel))));
+		var  label  = (UILabel)GetComponent(typeof(UILabel));
 		label.text = I2.Loc.LocalizationManager.GetTermTranslation("Title");
 	}
 }

@@ -11,17 +11,17 @@ public class Tutorial : MonoBehaviour {
 		show ();
 	}
 	public virtual  void  show (){
-		for(var i = 0;i<((screens)).Length;i++)
+		for(var i = 0;i<screens.Length;i++)
 			screens[i].SetActive (at == i);
 	}
 	public virtual  void  nextPressed (){
 		// Pressing on the last screen leaves for the main menu; reaching the last screen relabels
 		// the button.
-		if ((++at >= (((screens))).Length)) {
+		if (++at >= screens.Length) {
 			Application.LoadLevel("MenuMain");
 		}
 		else {
-			if(at == (((screens))).Length-1){	
+			if(at == screens.Length-1){	
 				button.text=I2.Loc.LocalizationManager.GetTermTranslation("DoneButton");
 			}
 			show ();

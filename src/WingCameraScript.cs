@@ -170,8 +170,8 @@ public class WingCameraScript : MonoBehaviour {
 	public virtual   void  OnEnable (){
 		// settings.target must be set, and followCamera must carry a PlaneFollow, whenever this is
 		// enabled.
-		planeMovement = ((PlaneMovement)(settings.target.GetComponent(typeof(PlaneMovement))));
-		var  follow  = ((PlaneFollow)(followCamera.GetComponent("PlaneFollow")));
+		planeMovement = (PlaneMovement)settings.target.GetComponent(typeof(PlaneMovement));
+		var  follow  = (PlaneFollow)followCamera.GetComponent("PlaneFollow");
 		height = follow.height;
 		distance = follow.distance;
 		if (!wing) {
