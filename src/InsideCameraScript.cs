@@ -35,12 +35,12 @@ public class InsideCameraScript : MonoBehaviour {
 		float currentRoll = transform.eulerAngles.z;
 		float currentAngle = transform.eulerAngles.y;
 		
-		float currentHeight2 = transform.position.y;
+		float currentHeight = transform.position.y;
 		
 		currentRotationAngle = wantedRotationAngle;
 		currentRoll = wantedRoll;
 		currentAngle = wantedAngle;
-		currentHeight2 = wantedHeight;
+		currentHeight = wantedHeight;
 		
 		Quaternion currentRotation = Quaternion.Euler(currentRotationAngle, currentAngle, currentRoll);
 		
@@ -49,7 +49,7 @@ public class InsideCameraScript : MonoBehaviour {
 		transform.position = transform.position - (currentRotation * Vector3.forward);
 		
 		Vector3 position = transform.position;
-		position.y = currentHeight2 + heightOffset;
+		position.y = currentHeight + heightOffset;
 		transform.position = position;
 		
 		// Matches the plane's rotation exactly, so there is no smoothing or lag.

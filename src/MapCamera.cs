@@ -185,8 +185,8 @@ public class MapCamera : MonoBehaviour
 					if (x >= settings.pathLocs.Length)
 						x = 0;
 					
-					var temp = camera.WorldToViewportPoint(settings.pathLocs[x++]);
-					points1[i] = new Vector2(Screen.width * temp.x, Screen.height * temp.y);
+					var pathPosition = camera.WorldToViewportPoint(settings.pathLocs[x++]);
+					points1[i] = new Vector2(Screen.width * pathPosition.x, Screen.height * pathPosition.y);
 				}
 
 				points1[points1.Length - 1] = new Vector2(Screen.width * planePosition.x, Screen.height * planePosition.y);
@@ -204,10 +204,10 @@ public class MapCamera : MonoBehaviour
 
 	public void OnEnable () {
 		planeMovement = (PlaneMovement)settings.target.GetComponent(typeof(PlaneMovement));
-		var oldPosition = (PlaneFollow)followCamera.GetComponent("PlaneFollow");
+		var planeFollow = (PlaneFollow)followCamera.GetComponent("PlaneFollow");
 		
-		height = oldPosition.height;
-		distance = oldPosition.distance;
+		height = planeFollow.height;
+		distance = planeFollow.distance;
 
 		lineComputed = false;
 		mapIconPlane.SetActive(true);

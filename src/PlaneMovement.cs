@@ -540,11 +540,11 @@ public class PlaneMovement : MonoBehaviour {
 						// below maxY. For example, with maxY 30000 and y 29850, the excess is 150,
 						// 300 - 150 = 150 is left, and the input is halved. At maxY and above it
 						// is zero. A negative upDownMod means nose up here.
-						var maxSpeedTest = positiony - (maxY - 300);
-						if (maxSpeedTest > 0 && upDownMod < 0) {
-							maxSpeedTest = Mathf.Clamp(maxSpeedTest, 0, 300);
-							maxSpeedTest = 300 - maxSpeedTest;
-							upDownPositive = Mathf.Lerp(0.0f, upDownMod, maxSpeedTest / 300);
+						var ceilingExcess = positiony - (maxY - 300);
+						if (ceilingExcess > 0 && upDownMod < 0) {
+							ceilingExcess = Mathf.Clamp(ceilingExcess, 0, 300);
+							ceilingExcess = 300 - ceilingExcess;
+							upDownPositive = Mathf.Lerp(0.0f, upDownMod, ceilingExcess / 300);
 						}
 						// A positive value pitches the nose down. It is suppressed until the plane
 						// has been airborne once, so the nose cannot be pushed into the runway
@@ -563,9 +563,9 @@ public class PlaneMovement : MonoBehaviour {
 					transform.eulerAngles = eulerAngles;
 				}
 				if (transform.eulerAngles.x > 80 && transform.eulerAngles.x < 110) {
-					Vector3 eulerAngles2 = transform.eulerAngles;
-					eulerAngles2.x = 80;
-					transform.eulerAngles = eulerAngles2;
+					Vector3 eulerAngles = transform.eulerAngles;
+					eulerAngles.x = 80;
+					transform.eulerAngles = eulerAngles;
 				}
 			}
 
@@ -717,7 +717,7 @@ public class PlaneMovement : MonoBehaviour {
 				transform.position = newPos;
 			}
 
-			var fwd = new Vector3(0,-1,0);
+			var down = new Vector3(0,-1,0);
 			RaycastHit testRaycast = new RaycastHit();
 			
 			RaycastHit waterRaycast = new RaycastHit();
@@ -745,15 +745,15 @@ public class PlaneMovement : MonoBehaviour {
 					if (waterRaycast.point.y == 0) hittingWater = Physics.Raycast(new Vector3(transform.position.x, transform.position.y + 2, transform.position.z), new Vector3(0,-1,0), out waterRaycast, 1000, waterLayerMask);
 					if (hittingWater) {
 						var settled = false;
-						var degreeOfWater = waterRaycast.point.y + waterHitDist;
+						var waterHeight = waterRaycast.point.y + waterHitDist;
 						// Touching water above 1.3x minimum airspeed adds a bounce that lifts the
 						// nose, stronger when the nose was already down.
-						if (transform.position.y + waterHitDist < degreeOfWater) {
+						if (transform.position.y + waterHitDist < waterHeight) {
 							if (speed > minimumAirspeed * 1.3f) {
 								waterAngleHit += waterFlatModifier * Time.fixedDeltaTime;
 								if (transform.eulerAngles.x < 180) {
-									var tempWater = transform.eulerAngles.x * waterAngleModifier * Time.fixedDeltaTime;
-									waterAngleHit += tempWater * dampenSeaplaneBounce;
+									var noseDownBounce = transform.eulerAngles.x * waterAngleModifier * Time.fixedDeltaTime;
+									waterAngleHit += noseDownBounce * dampenSeaplaneBounce;
 								}
 								settled = true;
 							}
@@ -761,13 +761,13 @@ public class PlaneMovement : MonoBehaviour {
 						// When slow, or below the surface line, the plane is snapped to the water
 						// surface. Above the surface by more than 1 unit it counts as airborne.
 						// The band in between keeps the previous state.
-						if (speed < minimumAirspeed || transform.position.y < degreeOfWater) {
+						if (speed < minimumAirspeed || transform.position.y < waterHeight) {
 							Vector3 wtPosition = transform.position;
-							wtPosition.y = degreeOfWater;
+							wtPosition.y = waterHeight;
 							transform.position = wtPosition;
 							setGrounded(true);
 						}
-						else if (transform.position.y > degreeOfWater + 1) {
+						else if (transform.position.y > waterHeight + 1) {
 							setGrounded(false);
 						}
 						// Hitting the water above 90% of the span from minimum to max speed is a
@@ -778,19 +778,19 @@ public class PlaneMovement : MonoBehaviour {
 							crashPlane();
 						}
 						if (waterSplash) {
-							if (settled || (transform.position.y < degreeOfWater + 0.5f && speed > takeoffspeed * 0.12f)) {
+							if (settled || (transform.position.y < waterHeight + 0.5f && speed > takeoffspeed * 0.12f)) {
 								if (!waterSplash.isPlaying) {
 									waterSplash.Play();
 									if (waterSplash2) waterSplash2.Play();
 									if (waterSplash3) waterSplash3.Play();
 								}
-								var spdmd = speed / takeoffspeed;
-								waterSplash.emissionRate = Mathf.Lerp(75 * emmisionMod, 125 * emmisionMod, spdmd);
+								var splashSpeed = speed / takeoffspeed;
+								waterSplash.emissionRate = Mathf.Lerp(75 * emmisionMod, 125 * emmisionMod, splashSpeed);
 								if (waterSplash2) waterSplash2.emissionRate = waterSplash.emissionRate;
 								if (waterSplash3) waterSplash3.emissionRate = waterSplash.emissionRate;
-								waterSplash.gravityModifier = Mathf.Lerp(0.28f, 0.1f, spdmd);
-								if (waterSplash2) waterSplash2.gravityModifier = Mathf.Lerp(0.28f, 0.1f, spdmd);
-								if (waterSplash3) waterSplash3.gravityModifier = Mathf.Lerp(0.28f, 0.1f, spdmd);
+								waterSplash.gravityModifier = Mathf.Lerp(0.28f, 0.1f, splashSpeed);
+								if (waterSplash2) waterSplash2.gravityModifier = Mathf.Lerp(0.28f, 0.1f, splashSpeed);
+								if (waterSplash3) waterSplash3.gravityModifier = Mathf.Lerp(0.28f, 0.1f, splashSpeed);
 							}
 							else {
 								if (!waterSplash.isStopped) {
@@ -824,9 +824,9 @@ public class PlaneMovement : MonoBehaviour {
 			// Going below y 0 is a crash. The plane is first lifted to y 10 so the explosion is
 			// placed above ground.
 			if (transform.position.y < 0) {
-				Vector3 speedwarning = transform.position;
-				speedwarning.y = 10;
-				transform.position = speedwarning;
+				Vector3 liftedPosition = transform.position;
+				liftedPosition.y = 10;
+				transform.position = liftedPosition;
 				if (debug) print("crashPlane:1");
 				crashPlane();
 			}
@@ -836,7 +836,7 @@ public class PlaneMovement : MonoBehaviour {
 				// seaplanes), so a hit means ground or water is at or above the plane's position.
 				// The seaplane's shorter reach stops the water it floats on from counting. Only
 				// the helipad is survivable; anything else is a crash.
-				if (Physics.Raycast( transform.position + new Vector3(0,100,0), fwd, out testRaycast, maxRaycast, layerCheck)) {
+				if (Physics.Raycast( transform.position + new Vector3(0,100,0), down, out testRaycast, maxRaycast, layerCheck)) {
 					if (testRaycast.collider.name.Equals("helipad")) {
 						setGrounded(true);
 						var diff = testRaycast.point.y + groundHitDist * settings.scaleFactor - 0.1f;
@@ -847,9 +847,9 @@ public class PlaneMovement : MonoBehaviour {
 						}
 					}
 					else {
-						Vector3 crashyHeli = transform.position;
-						crashyHeli.y = testRaycast.point.y;
-						transform.position = crashyHeli;
+						Vector3 crashPosition = transform.position;
+						crashPosition.y = testRaycast.point.y;
+						transform.position = crashPosition;
 						if (debug) print("crashPlane:2 " + testRaycast.collider);
 						crashPlane();
 					}
@@ -895,8 +895,8 @@ public class PlaneMovement : MonoBehaviour {
 										// follow at once rather than smoothing.
 										var diff = testRaycast.point.y + groundHitDist * settings.scaleFactor - 0.1f;
 										if (transform.position.y < diff || speed < takeoffspeed) {
-											var subt = transform.position.y - diff;
-											if (subt < -2 || subt > 2) updateCameraImmediately = true;
+											var heightJump = transform.position.y - diff;
+											if (heightJump < -2 || heightJump > 2) updateCameraImmediately = true;
 											Vector3 newH = transform.position;
 											newH.y = diff;
 											transform.position = newH;
@@ -1053,12 +1053,12 @@ public class PlaneMovement : MonoBehaviour {
 			}
 
 			if (settings.helpsOn && settings.helps.showDestinationDir && !grounded && destination != null) {
-				var dstn = destination.transform.position - transform.position;
-				var dirToDestination = Quaternion.LookRotation(dstn);
+				var toDestination = destination.transform.position - transform.position;
+				var dirToDestination = Quaternion.LookRotation(toDestination);
 				// The yaw difference wraps around 0/360. After 8 seconds within 20 degrees, the
 				// steady-flying help fires.
-				var modifier = Mathf.Abs(Mathf.DeltaAngle(transform.rotation.eulerAngles.y, dirToDestination.eulerAngles.y));
-				if (modifier <= 20) {
+				var yawDifference = Mathf.Abs(Mathf.DeltaAngle(transform.rotation.eulerAngles.y, dirToDestination.eulerAngles.y));
+				if (yawDifference <= 20) {
 					if (directionLinedUpStartTime == 0) directionLinedUpStartTime = Time.timeSinceLevelLoad;
 					else if (Time.timeSinceLevelLoad - directionLinedUpStartTime > 8) settings.helps.FlyingSteady();
 				}
@@ -1130,9 +1130,9 @@ public class PlaneMovement : MonoBehaviour {
 			var clip = settings.explosionAudioClip;
 			// A separate object plays the explosion sound, since this object's own AudioSource is
 			// now inactive. Toggling enabled makes playOnAwake start it.
-			GameObject GameObj = new GameObject();
-            GameObj.transform.position = transform.position;
-            AudioSource source = GameObj.AddComponent<AudioSource>();
+			GameObject soundObject = new GameObject();
+            soundObject.transform.position = transform.position;
+            AudioSource source = soundObject.AddComponent<AudioSource>();
             source.clip = clip;
             source.loop = false;
             source.playOnAwake = true;

@@ -1149,7 +1149,7 @@ public partial class Settings : MonoBehaviour
 		
 		targetName = targetName + "Gear";
 
-		Transform g = target.FindChild(targetName);
+		Transform gear = target.FindChild(targetName);
 		
 		if (planeMovement.seaplane)
 		{
@@ -1160,9 +1160,9 @@ public partial class Settings : MonoBehaviour
 			buoys.SetActive(false);			
 		}
 		
-		if (g)
+		if (gear)
 		{
-			planeMovement.gear = g.gameObject;
+			planeMovement.gear = gear.gameObject;
 		}
 
 		
@@ -1202,9 +1202,9 @@ public partial class Settings : MonoBehaviour
 	        // For seaplanes the shadow is lowered by waterHitDist less 0.1, so it sits just above
 	        // the water line instead of at the plane's origin.
 	        var yPos = androidShadow.transform.localPosition.y + (-planeMovement.waterHitDist + 0.1f);
-	        var newYPos = androidShadow.transform.localPosition;
-	        newYPos.y = yPos;
-	        androidShadow.transform.localPosition = newYPos;
+	        var shadowPosition = androidShadow.transform.localPosition;
+	        shadowPosition.y = yPos;
+	        androidShadow.transform.localPosition = shadowPosition;
 	    }
 		}
 		

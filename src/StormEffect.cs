@@ -175,14 +175,14 @@ public class StormEffect : MonoBehaviour{
 			}
 	
 			if(!optimize){
-				var o = (GameObject)Instantiate(rainPrefab);
-				o.SetActive(true);
+				var rainObject = (GameObject)Instantiate(rainPrefab);
+				rainObject.SetActive(true);
 				// The rain is parented to the plane, 30 units above and 20 ahead, so it travels
 				// with it.
-				o.transform.parent = settings.target;
-				o.transform.localPosition = new Vector3(0,30,20);
-				o.transform.localRotation = Quaternion.Euler(0,0,0);
-				var rain = (RainEffect)o.GetComponent("RainEffect");
+				rainObject.transform.parent = settings.target;
+				rainObject.transform.localPosition = new Vector3(0,30,20);
+				rainObject.transform.localRotation = Quaternion.Euler(0,0,0);
+				var rain = (RainEffect)rainObject.GetComponent("RainEffect");
 				rain.planeMovement = (PlaneMovement)settings.target.gameObject.GetComponent(typeof(PlaneMovement));
 			}
 		}
@@ -304,12 +304,12 @@ public class StormEffect : MonoBehaviour{
 					// down by lightningFactor.
 					if(settings.soundOn && UnityEngine.Random.value < 0.5f*distantLightningChance/lightningFactor){
 					
-						var dd = UnityEngine.Random.Range(0,settings.distantThunderAudioClips.Length);
+						var clipIndex = UnityEngine.Random.Range(0,settings.distantThunderAudioClips.Length);
 						// The thunder volume multiplier is read with the same index, so that array
 						// must be at least as long as the clips array.
-						if(settings.debug)dd = settings.distantThunderAudioClips.Length-1;
-						var thunder = settings.distantThunderAudioClips[dd];
-						this.audioSource.PlayOneShot(thunder,settings.distantThunderVolumeMultiplier[dd]*UnityEngine.Random.Range(0.3f,1f));
+						if(settings.debug)clipIndex = settings.distantThunderAudioClips.Length-1;
+						var thunder = settings.distantThunderAudioClips[clipIndex];
+						this.audioSource.PlayOneShot(thunder,settings.distantThunderVolumeMultiplier[clipIndex]*UnityEngine.Random.Range(0.3f,1f));
 					}
 				
 					if(UnityEngine.Random.value < distantLightningChance/lightningFactor){
@@ -324,9 +324,9 @@ public class StormEffect : MonoBehaviour{
 							prefab.transform.position = settings.target.position + ((rot * Vector3.forward)*dist);
 							// Lowers the strike's height by 8%, for example from y = 500 to 460.
 							var y = prefab.transform.position.y-prefab.transform.position.y*0.08F;
-							Vector3 b3 = prefab.transform.position;
-							b3.y = y;
-							prefab.transform.position = b3;
+							Vector3 strikePosition = prefab.transform.position;
+							strikePosition.y = y;
+							prefab.transform.position = strikePosition;
 							prefab.transform.parent = cloudsParent;
 							prefab.SetActive(true);
 						

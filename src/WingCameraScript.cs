@@ -35,11 +35,11 @@ public class WingCameraScript : MonoBehaviour {
 		var  width = Screen.width;
 		var  height = Screen.height;
 		float marginX = Screen.width*touchMargin;
-		float marginy = Screen.height*touchMargin;
+		float marginY = Screen.height*touchMargin;
 		float xMax = width - marginX;
-		float yMax = height - marginy;
+		float yMax = height - marginY;
 		// Only touches that begin inside touchZone start a camera drag.
-		touchZone = new Rect(marginX,marginy,xMax,yMax);
+		touchZone = new Rect(marginX,marginY,xMax,yMax);
 		// Starting orbit: 233 degrees of yaw offset, and pitch at xMin, the lowest pitch allowed
 		// while grounded.
 		rotDelta = 233;
@@ -55,7 +55,7 @@ public class WingCameraScript : MonoBehaviour {
 		if(!allowPositioning || !settings.inputOK ) return;
 		var  p   = new Vector2();
 		var  startTouch = false ;
-		var  endTouch = false ;
+		var  moveTouch = false ;
 		var  endDrag = false ;
 		foreach(var t in Input.touches){
 			p = t.position;
@@ -66,10 +66,10 @@ public class WingCameraScript : MonoBehaviour {
 				endDrag = true;
 			}
 			else if(t.phase == TouchPhase.Moved){
-				endTouch = true;
+				moveTouch = true;
 			}
 			
-			if(startTouch || endDrag || endTouch){
+			if(startTouch || endDrag || moveTouch){
 				if(startTouch){
 					dragging = true;
 					downPosition = p;
@@ -84,7 +84,7 @@ public class WingCameraScript : MonoBehaviour {
 					rotDeltaVert +=rotDeltaVertCurrent;
 					rotDeltaVertCurrent = 0;
 				}
-				else if(endTouch ){
+				else if(moveTouch ){
 					if(dragging){
 						var  delta  = p-downPosition;
 						// 0.1 degree per pixel: a 200-pixel swipe turns the camera 20 degrees.
@@ -125,9 +125,9 @@ public class WingCameraScript : MonoBehaviour {
 			// Applies the same grounded pitch floor to the drag still in progress.
 			if(vert < xMin && planeMovement.grounded) vert = xMin;
 			var  horiz  = rotation.eulerAngles.y+(rotDelta+rotDeltaCurrent);
-			{var __o=rotation.eulerAngles;__o.y=horiz;rotation.eulerAngles = __o;}
+			{var euler=rotation.eulerAngles;euler.y=horiz;rotation.eulerAngles = euler;}
 			var  xp  = rotation.eulerAngles.x+vert;
-			{var __o=rotation.eulerAngles;__o.x=xp;rotation.eulerAngles = __o;}
+			{var euler=rotation.eulerAngles;euler.x=xp;rotation.eulerAngles = euler;}
 			// Offset runs along the rotated (1,1,1) diagonal, so the real distance is about 1.73
 			// times curDistance; 10 gives roughly 17.3 units.
 			transform.position = transform.position - rotation*Vector3.one*curDistance;
@@ -135,7 +135,7 @@ public class WingCameraScript : MonoBehaviour {
 		} else if (wing) {
 			var  wrotation  = Quaternion.Euler (0, cY, 0);
 			var  y  = settings.target.position.y+height*.333f+ heightAdd;
-			{var __o=transform.position;__o.y=y;transform.position = __o;}
+			{var position=transform.position;position.y=y;transform.position = position;}
 			// Side view uses yaw only, so the plane's pitch and roll do not swing the camera.
 			transform.position = transform.position - wrotation*Vector3.left*curDistance*wingDistanceMod * planeMovement.frontViewMod;
 			transform.LookAt (settings.target);
@@ -147,15 +147,15 @@ public class WingCameraScript : MonoBehaviour {
 				// vtolYAdd.
 				if (planeMovement.vtol) {
 					var  nX  = transform.eulerAngles.x+vtolRotation;
-					{var __o=transform.eulerAngles;__o.x=nX;transform.eulerAngles = __o;}
+					{var euler=transform.eulerAngles;euler.x=nX;transform.eulerAngles = euler;}
 					var  y  = transform.position.y+vtolYAdd;
-					{var __o=transform.position;__o.y=y;transform.position = __o;}
+					{var position=transform.position;position.y=y;transform.position = position;}
 				}
 			}
 		} else {
 			var  rotation  = Quaternion.Euler (0, cY, 0);
 			var  y  = settings.target.position.y+height*frontHeightMod;
-			{var __o=transform.position;__o.y=y;transform.position = __o;}
+			{var position=transform.position;position.y=y;transform.position = position;}
 			// Subtracting yaw-rotated (.25,0,-1) puts the camera in front of the target and a
 			// quarter distance to its left.
 			transform.position = transform.position - rotation*new Vector3(.25f, 0, -1) * curDistance*distMod * planeMovement.frontViewMod;
