@@ -1,4 +1,4 @@
-// Job 25: the house ad, fetched from the ad server stand-in by the Player run as a user runs it,
+// The house ad, fetched from the ad server stand-in by the Player run as a user runs it,
 // with http_proxy pointing at the server.
 using System;
 using System.Diagnostics;

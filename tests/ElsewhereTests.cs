@@ -1,4 +1,4 @@
-// Jobs 23, 24 and 26: the interstitial scene, the banner relayout and the scenery and UI scripts.
+// The interstitial scene, the banner relayout and the scenery and UI scripts.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Jobs 12-16 and 22: setting up the flight scene, flying, the HUD, cameras, pause and the world shift.
+// Setting up the flight scene, flying, the HUD, cameras, pause and the world shift.
 using UnityEngine;
 using Xunit;
 

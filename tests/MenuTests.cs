@@ -1,4 +1,4 @@
-// Jobs 1-9 and 11: boot, the main menu, tutorial, options and choosing a flight.
+// Boot, the main menu, tutorial, options and choosing a flight.
 using UnityEngine;
 using Xunit;
 

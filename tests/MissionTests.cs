@@ -1,4 +1,4 @@
-// Jobs 17-21: tips, auto-land, landing, crash and map, weather.
+// Tips, auto-land, landing, crash and map, weather.
 using System.Linq;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Job 10 and the store answers: purchases through Locks, the store classes and the app store.
+// Purchases and the store answers, through Locks, the store classes and the app store.
 using UnityEngine;
 using Xunit;
 
